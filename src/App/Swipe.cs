@@ -1,0 +1,46 @@
+using UnityEngine;
+using System;
+using App.Data;
+
+namespace App {
+	public class Swipe : MonoBehaviour {
+		private static DateTime pressStartTime;
+		private static DateTime pressEndTime;
+		private static float pressStartPos = 0;
+		private static float pressEndPos;
+
+		public static bool isPress;
+
+		public enum Status {
+			None,
+			Neutral,
+			Left,
+			Right,
+		}
+
+		public static Status Check() {
+			TimeSpan sa;
+			sa = pressEndTime - pressStartTime;
+			// A press of a full second or more never counts as a swipe.
+			if(sa.TotalMilliseconds >= 1000) {
+				return Status.None;
+			}
+
+			var sa1 = pressEndPos - pressStartPos;
+			// A rightward drag of at least swipeRange gives Left, and a leftward one gives Right.
+			return (sa1 >= Core.Singleton<DataManager>.Instance.etcData.input.swipeRange) ? Status.Left : (sa1 <= -Core.Singleton<DataManager>.Instance.etcData.input.swipeRange) ? Status.Right : Status.Neutral;
+		}
+
+		void OnPress(bool isPressed) {
+			if(isPressed) {
+				pressStartTime = DateTime.Now;
+				pressStartPos = UICamera.currentTouch.pos.x;
+			}
+			else {
+				pressEndTime = DateTime.Now;
+				pressEndPos = UICamera.currentTouch.pos.x;
+				isPress = true;
+			}
+		}
+	}
+}

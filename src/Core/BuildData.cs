@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Core
+{
+    public class BuildData : ScriptableObject
+    {
+        public string Date;
+    }
+}
