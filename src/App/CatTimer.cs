@@ -19,7 +19,7 @@ namespace App
         
         private void Update()
         {
-            if (Archive.Item.CatSummon && !Enemy.Active && !Singleton<Main>.Instance.pause)
+            if (Archive.Item.CatSummon && !Archive.Enemy.Active && !Singleton<Main>.Instance.pause)
             {
                 this.timerLabel.enabled = true;
 

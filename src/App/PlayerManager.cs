@@ -56,7 +56,7 @@ namespace App {
 			int num = (int)((TimeManager.nowTime - Archive.Player.GetAddHealthStartTime()) / Singleton<DataManager>.Instance.playerData.addHealthInterval);
 			if(num > 0) {
 				Archive.Player.SetAddHealthStartTime();
-				if(Singleton<Main>.Instance.status != Main.Status.First &&
+				if(Singleton<Main>.Instance.status != Main.Status.None &&
 					Singleton<Main>.Instance.status != Main.Status.Logo &&
 					Singleton<Main>.Instance.status != Main.Status.Title &&
 					Archive.Player.health < Archive.Player.maxHealth) {

@@ -233,7 +233,7 @@ namespace App
         {
             ItemData.Item item = this.itemData.itemList.Find(a => a.type == ItemData.Type.EnemySummon);
 
-            if (Enemy.GetCaptureNum(enemy.Id) > 0)
+            if (Archive.Enemy.GetCaptureNum(enemy.Id) > 0)
             {
                 OpenWindow(string.Format(this.textData.GetText("Shop_WindowEnemySummon"), enemy.Name),
                 () =>

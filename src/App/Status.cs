@@ -60,11 +60,11 @@ namespace App
         {
             // While an advent or level-up effect plays, this branch is skipped so the effect is
             // not covered.
-            if (Enemy.Active && !this.adventEffect.activeSelf && !this.levelUpEffect.activeSelf)
+            if (Archive.Enemy.Active && !this.adventEffect.activeSelf && !this.levelUpEffect.activeSelf)
             {
-                EnemyData.Enemy enemy = Singleton<DataManager>.Instance.enemyData.EnemyList.Find(a => a.Id == Enemy.Id);
+                EnemyData.Enemy enemy = Singleton<DataManager>.Instance.enemyData.EnemyList.Find(a => a.Id == Archive.Enemy.Id);
 
-                int num = Enemy.GetCaptureNum(enemy.Id);
+                int num = Archive.Enemy.GetCaptureNum(enemy.Id);
                 
                 // An enemy never captured shows the new sprite; otherwise the prefix plus its
                 // level, such as prefix + 3.
@@ -77,7 +77,7 @@ namespace App
             {
                 this.app.spriteName = string.Empty;
 
-                int num = Enemy.LotteryNum;
+                int num = Archive.Enemy.LotteryNum;
 
                 // LotteryNum 0 or less is empty, 1 weak, 2 to 3 medium, 4 or more strong.
                 this.moodPlayMode =

@@ -133,7 +133,7 @@ namespace App
                 case Status.Message:
                     if (this.message.activeSelf)
                     {
-                        this.messageTimer += Time.deltaTime;
+                        this.messageTimer += UnityEngine.Time.deltaTime;
                         if (this.messageTimer > this.messageWaitTime)
                         {
                             this.CloseMessage();

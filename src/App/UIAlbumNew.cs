@@ -54,12 +54,12 @@ namespace App
 
         private bool CaptureCheck(int id)
         {
-            return Enemy.GetCaptureNum(id) > 0;
+            return Archive.Enemy.GetCaptureNum(id) > 0;
         }
 
         private bool SawCheck(int id)
         {
-            return Enemy.GetSawAlbum(id);
+            return Archive.Enemy.GetSawAlbum(id);
         }
     }
 }

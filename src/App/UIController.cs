@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Core;
 using App.Data;
-using App.Data.PlayerData;
 using UnityEngine;
 
 namespace App

@@ -18,11 +18,11 @@ namespace App
         
         private void Update()
         {
-            if (Enemy.Active && !Singleton<Main>.Instance.pause)
+            if (Archive.Enemy.Active && !Singleton<Main>.Instance.pause)
             {
                 this.timerLabel.enabled = true;
 
-                int time = (int)(Enemy.EscapeTime - TimeManager.nowTime);
+                int time = (int)(Archive.Enemy.EscapeTime - TimeManager.nowTime);
 
                 this.timerLabel.text =
                     (time < 0) ?
