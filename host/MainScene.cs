@@ -133,7 +133,7 @@ namespace Host
 					"_moneyNumbers", Enumerable.Range(0, 10).Select(i => "number_" + i).ToList(),
 					"_healthNone", "heart_none", "_healthHalf", "heart_half", "_healthMax", "heart_max"),
 				"areaName", Kit.Label("AreaName", header, "", 0, -60), "enemyAdventSpriteList", adventSprites,
-				"canUpAnime", UpAnime(canIcon), "fishUpAnime", UpAnime(fishIcon));
+				"canUpAnime", UpAnime(canIcon).gameObject, "fishUpAnime", UpAnime(fishIcon).gameObject);
 			var menu = new (string, Action)[]
 			{
 				("MapButton", () => main.OpenMapEvent()), ("ShopButton", () => main.OpenShopEvent()),

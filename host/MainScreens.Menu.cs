@@ -23,11 +23,12 @@ namespace Host
 		{
 			GameObject go = Kit.Obj(name, parent);
 			go.AddComponent<BoxCollider>();
-			go.AddComponent<SetDepth>().type = SetDepth.Type.Window;
+			Kit.Set(go.AddComponent<SetDepth>(), "type", SetDepth.Type.Window, "depth", 5);
 			UISprite shadow = Kit.Sprite(name + "Shadow", go, "window_shadow");
 			shadow.alpha = 0f;
 			wrap = Kit.Obj(name + "Wrap", go);
 			wrap.transform.localScale = Vector3.zero;
+			Kit.Sprite(name + "Frame", wrap, "window_frame");
 			return Kit.Set(go.AddComponent<T>(), "shadow", shadow.gameObject, "wrap", wrap);
 		}
 
@@ -88,7 +89,7 @@ namespace Host
 				"nameLabel", Kit.Label("Name", row), "windowButton", row.AddComponent<WindowButton>());
 			Kit.Prefab(row);
 			Kit.Set(list, "enemyData", enemy, "item", row, "summonList", grid, "scrollView", view);
-			Kit.Button("EnemySummonClose", wrap, list.CloseEvent, 0, -400);
+			Kit.Button("EnemySummonClose", wrap, list.CloseEvent, 0, -400).AddComponent<WindowButton>().windowWrap = wrap.transform;
 			return root;
 		}
 
@@ -209,7 +210,7 @@ namespace Host
 			Kit.Set(row.AddComponent<TutorialItem>(), "label", Kit.Label("Label", row));
 			Kit.Prefab(row);
 			Kit.Set(list, "tutorialData", Kit.Data<TutorialData>("TutorialData"), "item", row, "summonList", grid, "scrollView", view);
-			Kit.Button("TutorialListClose", wrap, list.CloseEvent, 0, -400);
+			Kit.Button("TutorialListClose", wrap, list.CloseEvent, 0, -400).AddComponent<WindowButton>().windowWrap = wrap.transform;
 			return root;
 		}
 	}

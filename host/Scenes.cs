@@ -95,7 +95,7 @@ namespace Host
 		{
 			GameObject data = Kit.Obj("DataManager", root);
 			DataManager dm = Kit.Add<DataManager>(data);
-			foreach (FieldInfo f in typeof(DataManager).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+			foreach (FieldInfo f in typeof(DataManager).GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
 				f.SetValue(dm, typeof(Kit).GetMethod("Data").MakeGenericMethod(f.FieldType).Invoke(null, new object[] { f.FieldType.Name }));
 			}
@@ -160,11 +160,8 @@ namespace Host
 	/// <summary>Stands in for the raycast order: while the cover's collider is on, the colliders under it get no taps.</summary>
 	public class TapCover : MonoBehaviour
 	{
-		[SerializeField]
-		private Collider cover;
-
-		[SerializeField]
-		private List<Collider> under;
+		public Collider cover;
+		public List<Collider> under;
 
 		private void Update()
 		{

@@ -1,4 +1,4 @@
-// Stands in for the billing plug-ins (Prime31 IAP combo, GoogleIAB): products answer at once, purchases are unpaid unless IAP.testPays.
+// Stands in for the billing plug-ins (IAP, IAPProduct, GoogleIAB): products answer at once, purchases are unpaid unless IAP.testPays.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,0 +1,55 @@
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Starts the game as a player would, from Boot with no save on the phone.</summary>
+public static class Game
+{
+	public const string LocalFile = "/data/data/jp.co.norvora.yamishibai2/files/archive";
+	public const string SDCardFile = "/mnt/sdcard/Android/data/jp.co.norvora.yamishibai2/files/archive";
+
+	public static void DeleteSaves()
+	{
+		foreach (string file in new[] { LocalFile, SDCardFile })
+		{
+			if (File.Exists(file))
+			{
+				File.Delete(file);
+			}
+		}
+	}
+
+	/// <summary>A first boot: Boot, Main, the title message and the consent prompt.</summary>
+	public static void Boot()
+	{
+		DeleteSaves();
+		Core.Archive.DeleteAll();
+		Random.seed = 1;
+		Player.Start();
+		Do("wait 4");
+	}
+
+	/// <summary>A first boot through the consent prompt and Start to the map.</summary>
+	public static void ToMap()
+	{
+		Boot();
+		Do("tap ConsentYes");
+		Do("wait 1");
+		Do("tap StartButton");
+		Do("wait 2");
+	}
+
+	/// <summary>Runs a host command; no exception may have been thrown in the game.</summary>
+	public static string Do(string command)
+	{
+		string output = Player.Do(command);
+		Assert.Empty(Engine.Exceptions);
+		return output;
+	}
+
+	public static string Show()
+	{
+		return Do("show");
+	}
+}
