@@ -139,7 +139,8 @@ namespace Host
 				rumors.Add(Kit.Set(line.gameObject.AddComponent<AlbumInfoRumor>(), "msgLabel", line));
 			}
 			Kit.Set(info, "wrap", wrap, "rumorList", rumors, "album", infoAlbum);
-			Kit.Button("AlbumInfoClose", wrap, info.CloseEvent, 250, 400);
+			// Closing also redraws the page, so the viewed entry's "new" mark goes (PageUpdate has no caller in code).
+			Kit.Button("AlbumInfoClose", wrap, info.CloseEvent, 250, 400).GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(album.PageUpdate));
 			infoGo.SetActive(false);
 
 			Kit.Set(album, "textData", Kit.Data<TextData>("TextData"), "enemyData", Kit.Data<EnemyData>("EnemyData"), "albumInfo", info,
@@ -188,7 +189,7 @@ namespace Host
 				GameObject go = Kit.Button(name, root, click, 150, y);
 				string k = "setting_" + name.Substring(7).ToLowerInvariant();
 				Kit.Set(go.AddComponent<OnOffButton>(), "onTexture", Kit.Tex(k + "_tex_on"), "offTexture", Kit.Tex(k + "_tex_off"),
-					"uiTexture", Kit.Texture("Tex", go, k + "_tex_off", -300));
+					"uiTexture", Kit.Child<UITexture>("Tex", go, -300));
 				return Kit.Set(go.AddComponent<NGUIButton>(), "_sprite", go.AddComponent<UISprite>(),
 					"_spriteName", Kit.Make(typeof(NGUIButton), "SpriteName", "_active", k + "_on", "_inactive", k + "_off"));
 			}
