@@ -49,6 +49,7 @@ namespace Host
 			Kit.Child<VibrateManager>("VibrateManager", managers);
 			Kit.Child<ArchiveSave>("ArchiveSave", managers);
 			Kit.Child<FPSSetting>("FPSSetting", managers);
+			Kit.Child<Facebook.AndroidFacebookLoader>("FacebookLoader", managers); // FB takes its implementation from it
 
 			// ---- UI Root, camera, screen fade ----
 			var root = Kit.Obj("UI Root");
@@ -141,10 +142,11 @@ namespace Host
 				("SettingButton", () => main.OpenSettingEvent()),
 			};
 			var buttons = new List<GameObject>();
+			var menuBar = Kit.Obj("Menu", ui, 0, 500); // beside Header: UIController hides Header on the album
 			for (int i = 0; i < menu.Length; i++)
 			{
 				var act = menu[i].Item2;
-				buttons.Add(Btn(menu[i].Item1, header, () => click(act), -240 + i * 120, -110));
+				buttons.Add(Btn(menu[i].Item1, menuBar, () => click(act), -240 + i * 120, -110));
 			}
 			Kit.Set(Kit.Add<UIAlbumNew>(Kit.Sprite("AlbumNew", buttons[2], "album_new", 40, 30).gameObject), "enemyData", enemy);
 			Kit.Set(Kit.Add<UINoteNew>(Kit.Sprite("NoteNew", buttons[3], "note_new", 40, 30).gameObject), "enemyData", enemy);

@@ -56,9 +56,9 @@ namespace App
 				this.spawnPoint = spawnPoint;
 				this.uiSprite.spriteName = cat.spriteName;
 				this.uiSprite.MakePixelPerfect();
-				// Randomly mirrors the cat; the collider center x is negated below to match the
-				// flip.
-				bool flag = Tools.Random.Bool();
+				// Mirrors the cat as its spawn point was drawn; the collider center x is negated
+				// below to match the flip.
+				bool flag = spawnPoint.reverse;
 				BoxCollider component = base.GetComponent<BoxCollider>();
                 component.size = new Vector3(cat.colliderSize.x * 1.1f, cat.colliderSize.y * 1.1f, component.size.z);
                 component.center = new Vector3((float)((!flag) ? 1 : -1) * cat.colliderCenter.x, cat.colliderCenter.y, component.center.z);

@@ -135,13 +135,13 @@ public partial class CatManager : ManagerBase<CatManager> {
             var diff = elapsedTime - timeLeft;
 
             // If the away time outlasts the summon, one cat is owed per second of the remaining
-            // summon, and then one per second of the time after it, with no interval applied.
+            // summon, and then one per interval of the time after it.
             if (0 < diff) {
                 // 再開前
                 var num = (int) (timeLeft / 1);
                 SetCat(num);
                 // 再開後
-                num = (int) (diff / 1);
+                num = (int) (diff / info.interval);
                 SetCat(num);
             } else {
                 // 再開前

@@ -31,7 +31,7 @@ namespace App
 
 		float timer;
 
-		void Start ()
+		void OnEnable ()
 		{
 			timer = 0f;
 		}

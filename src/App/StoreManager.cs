@@ -27,6 +27,7 @@ namespace App {
 
 		private void Init(string androidPublicKey) {
 			IAP.init(androidPublicKey);
+			init = true;
 		}
 		
 		private void ProductUpdate(string[] iosProductIds, string[] androidProductIds) {
@@ -60,7 +61,6 @@ namespace App {
 			while(responseWait) {
 				yield return null;
 			}
-			// The init flag is never set true within this class.
 			if(!init) {
 				Init(storeData.androidPublicKey);
 			}

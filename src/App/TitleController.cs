@@ -157,7 +157,7 @@ namespace App
                     }
 
                     // 如果开始按钮未激活，则只进行激活
-                    if (!start_button.activeSelf)
+                    if (!start_button.activeSelf && !isWebView)
                     {
                         start_button.SetActive(true);
                     }

@@ -48,6 +48,14 @@ public abstract class UITweener : MonoBehaviour
 		return comp;
 	}
 
+	// Duration 0 applies the end at once (it finishes on the next update); otherwise the tween takes
+	// its first frame's step as it begins, so the change shows from that frame whatever the update order.
+	protected void FirstStep()
+	{
+		if (duration <= 0f) OnUpdate(1f);
+		else Update();
+	}
+
 	protected static Vector3 Lerp(Vector3 a, Vector3 b, float f)
 	{
 		return new Vector3(a.x + (b.x - a.x) * f, a.y + (b.y - a.y) * f, a.z + (b.z - a.z) * f);
@@ -66,7 +74,7 @@ public class TweenScale : UITweener
 		TweenScale comp = Begin<TweenScale>(go, duration);
 		comp.from = go.transform.localScale;
 		comp.to = scale;
-		if (duration <= 0f) comp.OnUpdate(1f);
+		comp.FirstStep();
 		return comp;
 	}
 }
@@ -83,7 +91,7 @@ public class TweenPosition : UITweener
 		TweenPosition comp = Begin<TweenPosition>(go, duration);
 		comp.from = go.transform.localPosition;
 		comp.to = pos;
-		if (duration <= 0f) comp.OnUpdate(1f);
+		comp.FirstStep();
 		return comp;
 	}
 }
@@ -106,7 +114,7 @@ public class TweenAlpha : UITweener
 		UIWidget w = go.GetComponent<UIWidget>();
 		comp.from = w != null ? w.alpha : 1f;
 		comp.to = alpha;
-		if (duration <= 0f) comp.OnUpdate(1f);
+		comp.FirstStep();
 		return comp;
 	}
 }

@@ -17,6 +17,7 @@ public partial class UICamera : MonoBehaviour
 		if (refused != null) return refused;
 		Vector3 p = go.transform.position;
 		currentTouch.pos = new Vector2(p.x, p.y);
+		Input.SetMouse(new Vector3(p.x + Screen.width / 2f, p.y + Screen.height / 2f, 0), true); // Unity's touch as mouse button 0
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -64,10 +64,11 @@ namespace App.Archive
 					// setter, so a large gain can chain several level-ups. Example: nextExp 100
 					// and exp 250 store 150 and level up, then the next level's table is checked
 					// against 150.
-					exp -= expTable.nextExp;
+					var nextExp = expTable.nextExp;
 					// Incrementing level runs its setter, which refills health. At MaxLevel the
 					// clamp keeps level at 8, but exp is still reduced.
 					++level;
+					exp -= nextExp;
 				}
 			}
 		}
