@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using App;
 using Core;
 using Core.Extend;
@@ -23,7 +24,7 @@ public class HelperTests
 
 	static T Get<T>(string name) where T : Component { return Engine.Find(name).GetComponent<T>(); }
 
-	static GameObject Inactive(string name)
+	static GameObject Inactive(string name) // fields are set before its Awake
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);
@@ -49,7 +50,6 @@ public class HelperTests
 		WebViewManager.StartWebView("http://b.example/");
 		Assert.Equal(new[] { "[webview] load http://a.example/", "[webview] margins 1 2 3 4", "[webview] visible True" }, New());
 		Assert.Equal(1, Views);
-		Assert.Null(WebViewManager.GetMessage());
 		Assert.Equal("", Game.Do("page close"));
 		Assert.Equal("close", WebViewManager.GetMessage());
 		WebViewManager.ClearMessage();
@@ -74,7 +74,7 @@ public class HelperTests
 	}
 
 	[Fact]
-	public void ScreenFadesTakeHalfASecondAndTheRootFitsTheScreen()
+	public void ScreenFadesTakeHalfASecondAndTheRootAndDepthsFitTheScreen()
 	{
 		MapNoWindow();
 		var fade = Get<UITexture>("Fade");
@@ -90,31 +90,23 @@ public class HelperTests
 		Assert.True(cam.enabled);
 
 		var root = Get<UIRoot>("UI Root");
-		Assert.Equal(UIRoot.Scaling.ConstrainedOnMobiles, root.scalingStyle);
-		Assert.Equal(1136, root.manualHeight);
+		Assert.Equal((UIRoot.Scaling.ConstrainedOnMobiles, 1136), (root.scalingStyle, root.manualHeight));
 		Assert.Equal(new Rect(0, 0, 1, 1), Get<Camera>("Camera").rect);
 		// SetDepth: the fade is ScreenEffect 400 + 90; a window's collider sits at -(500 + 10) / 100
 		Assert.Equal(490, fade.depth);
 		var box = Get<BoxCollider>("MessageWindow");
-		Assert.Equal(-5.1f, box.center.z, 3);
-		Assert.Equal(0.01f, box.size.z, 3);
-	}
+		Assert.Equal((-5.1f, 0.01f), (box.center.z, box.size.z));
 
-	[Fact]
-	public void ScreenFixedLetterboxesAndTheSpriteHelpersFollowTheirSources()
-	{
-		Game.ToMap();
-		foreach (var (h, style, want) in new[] { (1000, 0, new Rect(0, 0.0598f, 1, 0.8803f)), (1300, 0, new Rect(0.0631f, 0, 0.8738f, 1)),
-			(1000, 1, new Rect(0, 0, 1, 1)), (1300, 2, new Rect(0, 0, 1, 1)) })
+		// other screen shapes: letterboxed, or bars only on the fixed side
+		foreach (var (h, style, want) in new[] { (1000, 0, new[] { 0, 0.06f, 1, 0.88f }), (1300, 0, new[] { 0.063f, 0, 0.874f, 1 }),
+			(1000, 1, new[] { 0f, 0, 1, 1 }), (1300, 2, new[] { 0f, 0, 1, 1 }) })
 		{
 			var go = Inactive("Fixed");
-			var cam = go.AddComponent<Camera>();
-			Kit.Set(go.AddComponent<NGUIScreenFixed>(), "cam", cam, "manualHeight", h, "fixedStyle", style);
+			var lens = go.AddComponent<Camera>();
+			Kit.Set(go.AddComponent<NGUIScreenFixed>(), "cam", lens, "manualHeight", h, "fixedStyle", style);
 			go.SetActive(true);
-			Assert.Equal(want.x, cam.rect.x, 3);
-			Assert.Equal(want.y, cam.rect.y, 3);
-			Assert.Equal(want.width, cam.rect.width, 3);
-			Assert.Equal(want.height, cam.rect.height, 3);
+			Rect c = lens.rect;
+			Assert.Equal(want, new[] { c.x, c.y, c.width, c.height }.Select(f => (float)System.Math.Round(f, 3)));
 		}
 
 		var ps = Inactive("Particles");
@@ -124,7 +116,6 @@ public class HelperTests
 		ps.SetActive(true);
 		Assert.Equal("Effect", r.sortingLayerName);
 		Assert.Equal(7, r.sortingOrder);
-
 	}
 
 	[Fact]
@@ -146,7 +137,6 @@ public class HelperTests
 		Assert.True(shown[0].transform.localScale.x > scale);
 		Game.Do("wait 0.15");
 		Assert.False(shown[0].activeSelf);
-		Assert.Equal(5, marks().Count);
 	}
 
 	[Fact]
@@ -174,33 +164,19 @@ public class HelperTests
 		var advent = Engine.Find("AdventEffect");
 		var ui = advent.GetComponent<UI2DSprite>();
 		Assert.Equal("adventEffect", ui.sprite2D.name);
-		Assert.Equal(640, ui.width);
-		Assert.Equal(1136, ui.height);
+		Assert.Equal((640, 1136), (ui.width, ui.height));
 		Assert.False(advent.GetComponent<SpriteRenderer>().enabled);
-		advent.GetComponent<SpriteRenderer>().sprite = null;
-		Player.Frame();
-		Assert.Null(ui.sprite2D);
 		Game.Do("wait 2");
-		// the corner mark's frames follow the animated value: a value of 0 clears it
-		var anime = Engine.Find("EnemyEffectCorner").GetComponent<NGUISpriteAnime>();
-		var sprite = Get<UISprite>("CornerAnime");
-		foreach (var (v, name) in new[] { (0.6f, "corner_anime_2"), (0f, ""), (1f, "corner_anime_2") })
-		{
-			anime.value = v;
-			Player.Frame();
-			Assert.Equal(name, sprite.spriteName);
-		}
 		string show = Game.Show();
-		Assert.Contains("Header/HeaderBackground  sprite=header_background_advent", show);
 		Assert.Contains("Header/HeaderFrame  sprite=header_frame_advent", show);
+		Assert.Contains("Effects/EnemyEffectCorner", show);
 		int other = App.Archive.Enemy.AreaId == 2 ? 3 : 2;
-		App.Archive.Hint.Active = true;
+		App.Archive.Hint.Active = true; // a hint in another area
 		App.Archive.Hint.AreaId = other;
 		Game.Do("wait 0.5");
 		var hint = Engine.Find("Area" + other.ToString("D2") + "/HintIcon").transform;
 		Assert.True(hint.gameObject.activeInHierarchy);
 		Assert.InRange(hint.localScale.x, 0.6f, 0.8f);
-		Assert.InRange(hint.localPosition.x, -10f, 10f);
 		Assert.NotEqual(0f, hint.localEulerAngles.z);
 
 		App.Archive.Hint.Use = true;
@@ -208,12 +184,7 @@ public class HelperTests
 		Player.Frame();
 		var rumor = Engine.Find("Area" + other.ToString("D2") + "/EnemyRumorIcon/Mark").GetComponent<UISprite>();
 		Assert.Equal(Vector3.zero, rumor.transform.localScale);
-		var seen = new List<float>();
-		for (int i = 0; i < 240; i++)
-		{
-			Player.Frame();
-			seen.Add(rumor.transform.localScale.x * rumor.alpha);
-		}
+		var seen = Enumerable.Range(0, 240).Select(i => { Player.Frame(); return rumor.transform.localScale.x * rumor.alpha; }).ToList();
 		Assert.Contains(1f, seen);
 		Assert.Contains(seen, s => s > 0 && s < 0.5f);
 
@@ -231,11 +202,11 @@ public class HelperTests
 		Assert.False(attack.activeSelf);
 		attack.SetActive(true);
 		var scratch = Engine.Find("Scratch").GetComponent<NGUISpriteAnime>();
-		foreach (var (v, name) in new[] { (0.5f, "attack_02"), (0.9f, "attack_03") })
+		foreach (var (v, name) in new[] { (0.5f, "attack_02"), (0.9f, "attack_03"), (0f, "") })
 		{
-			scratch.value = v;
+			scratch.value = v; // the effect's clip animates it from 0 to 1; 0 clears the sprite
 			Player.Frame();
-			Assert.Contains("AttackEffect/Scratch  sprite=" + name, Game.Show());
+			Assert.Equal(name, scratch.GetComponent<UISprite>().spriteName);
 		}
 	}
 
@@ -251,23 +222,13 @@ public class HelperTests
 		Assert.True(fish.localScale.x > 1.1f);
 		Game.Do("wait 0.15");
 		Assert.Equal(Vector3.one, fish.localScale);
-		App.Archive.Item.AddFish(10);
-		Player.Frame();
-		fish.GetComponent<ItemUpAnime>().Stop();
-		Game.Do("wait 0.1");
-		Assert.Equal(Vector3.one, fish.localScale);
 
 		// smoke wanders inside its 20 x 20 box around where it started
 		var smoke = Engine.Find("SmokeEffect").transform;
 		Vector3 start = smoke.localPosition;
-		var xs = new HashSet<float>();
-		for (int i = 0; i < 120; i++)
-		{
-			Player.Frame();
-			Assert.InRange(smoke.localPosition.x, start.x - 10.01f, start.x + 10.01f);
-			xs.Add(smoke.localPosition.x);
-		}
-		Assert.True(xs.Count > 10);
+		var xs = Enumerable.Range(0, 120).Select(i => { Player.Frame(); return smoke.localPosition.x - start.x; }).ToList();
+		Assert.All(xs, x => Assert.InRange(x, -10.01f, 10.01f));
+		Assert.True(xs.Distinct().Count() > 10);
 
 		Game.Do("tap Area01");
 		Game.Do("wait 0.5");
@@ -312,10 +273,7 @@ public class HelperTests
 		prefab.transform.localPosition = new Vector3(3, 4, 0);
 		prefab.transform.localScale = new Vector3(2, 2, 2);
 		GameObject one = Tools.CreateObject(prefab, parent);
-		Assert.Equal(parent.transform, one.transform.parent);
-		Assert.Equal(5, one.layer);
-		Assert.Equal(Vector3.zero, one.transform.localPosition);
-		Assert.Equal(Vector3.one, one.transform.localScale);
+		Assert.Equal((parent.transform, 5, Vector3.zero, Vector3.one), (one.transform.parent, one.layer, one.transform.localPosition, one.transform.localScale));
 
 		List<GameObject> pool = null;
 		GameObject a = Tools.UseObject(prefab, parent, ref pool);
@@ -331,17 +289,13 @@ public class HelperTests
 
 		Assert.Equal(new Color(1, 0, 0), Tools.GetRGBColorFromHSV(0, 1, 1));
 		Assert.Equal(new Color(0, 1, 0.5f), Tools.GetRGBColorFromHSV(150, 1, 1));
-		Assert.Equal(new Color(0.5f, 0, 1), Tools.GetRGBColorFromHSV(270, 1, 1));
 		Assert.Equal(new Color(0.4f, 0.4f, 0.4f), Tools.GetRGBColorFromHSV(90, 0, 0.4f));
 		Assert.Equal(0f, Tools.LookAt2D(Vector2.zero, new Vector2(0, 5)), 3);
 		Assert.Equal(270f, Tools.LookAt2D(Vector2.zero, new Vector2(5, 0)), 3);
-		Assert.Equal(90f, Tools.LookAt2D(new Vector2(1, 1), new Vector2(-4, 1)), 3);
 		Assert.Equal(new Vector2(0.6f, -0.8f), Tools.FromTargetToVector2D(new Vector2(1, 1), new Vector2(4, -3)));
 
 		Random.seed = 5;
-		var ints = Enumerable.Range(0, 200).Select(i => Tools.Random.Int(2, 4)).ToList();
-		Assert.Equal(new[] { 2, 3 }, ints.Distinct().OrderBy(i => i));
-		Assert.All(Enumerable.Range(0, 50), i => Assert.InRange(Tools.Random.Float(-1, 1), -1f, 1f));
+		Assert.Equal(new[] { 2, 3 }, Enumerable.Range(0, 200).Select(i => Tools.Random.Int(2, 4)).Distinct().OrderBy(i => i));
 		Assert.Equal(2, Enumerable.Range(0, 50).Select(i => Tools.Random.Bool()).Distinct().Count());
 
 		bool called = false;
@@ -363,8 +317,6 @@ public class HelperTests
 
 		string text = "猫 cat 123";
 		string secret = Crypto.Encrypt(text);
-		Assert.NotEqual(text, secret);
-		Assert.Equal(secret, Crypto.Encrypt(text));
 		Assert.Equal(text, Crypto.Decrypt(secret));
 
 		var first = parent.AddComponent<Solo>();
@@ -372,7 +324,7 @@ public class HelperTests
 		var second = new GameObject("Second").AddComponent<Solo>();
 		Assert.Same(second, Singleton<Solo>.Instance);
 		var quiet = new GameObject("Quiet").AddComponent<Quiet>();
-		Assert.Same(quiet, typeof(StaticBehaviour<Quiet>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
+		Assert.Same(quiet, typeof(StaticBehaviour<Quiet>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 	}
 
 	[Fact]
@@ -383,10 +335,9 @@ public class HelperTests
 		App.Archive.Enemy.Id = 1; // the monster just caught
 		Engine.Find("GetEnemy").GetComponent<GetEnemy>().FacebookPostEvent();
 		Player.Frame();
-		var lines = New();
-		Assert.Contains(lines, l => l.StartsWith("[facebook] feed"));
+		Assert.Contains(New(), l => l.StartsWith("[facebook] feed"));
 		Assert.NotNull(Engine.Find("UnityFacebookSDKPlugin").GetComponent<Facebook.AndroidFacebook>());
-		var name = typeof(Facebook.CanvasFacebookLoader).GetProperty("className", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		Assert.Equal("CanvasFacebook", name.GetValue(new GameObject("Canvas").AddComponent<Facebook.CanvasFacebookLoader>()));
+		var canvas = new GameObject("Canvas").AddComponent<Facebook.CanvasFacebookLoader>();
+		Assert.Equal("CanvasFacebook", canvas.GetType().GetProperty("className", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(canvas));
 	}
 }

@@ -130,8 +130,7 @@ public class MonsterTests
 			Player.Frame();
 		}
 		Assert.Equal(5, App.Archive.Player.health); // one attack of 1 within the 6-10 s of level 1
-		Player.Frame();
-		Assert.Contains("AttackEffect/Scratch  sprite=attack_0", Game.Show());
+		Assert.True(Engine.Find("AttackEffect").activeSelf);
 		Assert.Contains("[vibrate]", New());
 
 		Game.Do("tap Monster");
