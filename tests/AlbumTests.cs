@@ -17,11 +17,6 @@ public class AlbumTests
 		return Get<UILabel>(path).text;
 	}
 
-	static string Printed()
-	{
-		return string.Join("\n", Engine.Printed);
-	}
-
 	static void Open(string button)
 	{
 		Game.Do("tap " + button);
@@ -83,7 +78,7 @@ public class AlbumTests
 		Saved.Player.level = 3;
 		Engine.Printed.Clear();
 		Open("NoteButton");
-		Assert.Contains("[bgm] note", Printed());
+		Assert.Contains("[bgm] note", Game.Printed());
 		string screen = Game.Show();
 		Assert.Contains("NotePage1/Title  sprite=note_title_01_new", screen);
 		Assert.Contains("NotePage2/New  sprite=note_new", screen);
@@ -122,14 +117,14 @@ public class AlbumTests
 		Open("NoteButton");
 		Engine.Printed.Clear();
 		Open("AlbumButton");
-		Assert.Contains("[bgm] mapAndArea", Printed());
+		Assert.Contains("[bgm] mapAndArea", Game.Printed());
 		Assert.Equal("not active", Game.Do("tap AlbumPrev").Trim());
 		Game.Do("drag AlbumSwipe 200");
 		Game.Do("wait 0.5");
 		Assert.Equal("album_page_1", Get<UISprite>("AlbumPage").spriteName);
 		Engine.Printed.Clear();
 		Game.Do("drag AlbumSwipe -200");
-		Assert.Contains("[se] albumPageChange", Printed());
+		Assert.Contains("[se] albumPageChange", Game.Printed());
 		Assert.Equal("album_page_2", Get<UISprite>("AlbumPage").spriteName);
 		Assert.Equal("Ribbon Neck", Text("AlbumSlot1/Name"));
 		Assert.Equal("Last Train Conductor", Text("AlbumSlot4/Name"));
@@ -195,14 +190,14 @@ public class AlbumTests
 		Game.Do("tap AlbumSlot1");
 		Engine.Printed.Clear();
 		Game.Do("tap AlbumTv");
-		Assert.Contains("[url] https://example.com/tv/1", Printed());
+		Assert.Contains("[url] https://example.com/tv/1", Game.Printed());
 		Game.Do("tap AlbumInfoClose");
 		Game.Do("wait 0.3");
 
 		Game.Do("tap AlbumSlot3");
 		Engine.Printed.Clear();
 		Game.Do("tap AlbumTv");
-		Assert.DoesNotContain("[url]", Printed());
+		Assert.DoesNotContain("[url]", Game.Printed());
 		Assert.True(App.Window.MessageWindow.Instance.open);
 		Game.Do("tap AlbumInfoClose");
 		Game.Do("wait 0.3");
@@ -220,7 +215,7 @@ public class AlbumTests
 		Game.Do("tap AlbumSlot1");
 		Engine.Printed.Clear();
 		Game.Do("tap AlbumTv");
-		Assert.DoesNotContain("[url]", Printed());
+		Assert.DoesNotContain("[url]", Game.Printed());
 	}
 
 	[Fact]

@@ -8,11 +8,6 @@ using Xunit;
 /// <summary>Jobs 1-4 and 28: boot and the save copies, save data, title screen, promo page, quit.</summary>
 public class BootTests
 {
-	static string Printed()
-	{
-		return string.Join("\n", Engine.Printed);
-	}
-
 	// Writes a save holding only this fish count at the path, leaving memory empty.
 	static void WriteSave(string path, int fish)
 	{
@@ -141,8 +136,8 @@ public class BootTests
 		Assert.Equal("no enabled UICamera", Game.Do("tap StartButton"));
 		Game.Do("wait 1.5");
 		Assert.Equal(Main.Status.Map, Main.Instance.status);
-		Assert.Contains("[se] gameStart", Printed());
-		Assert.Contains("[bgm] mapAndArea", Printed());
+		Assert.Contains("[se] gameStart", Game.Printed());
+		Assert.Contains("[bgm] mapAndArea", Game.Printed());
 	}
 
 	[Fact]
@@ -185,16 +180,16 @@ public class BootTests
 		Engine.Printed.Clear();
 		Game.Do("tap AzamiButton");
 		Game.Do("wait 0.3");
-		Assert.Contains("[webview] load http://content.example/yam2/azami.html", Printed());
-		Assert.Contains("[webview] visible True", Printed());
-		Assert.Contains("[webview] margins 40 85 40 198", Printed()); // on the 640 x 1136 screen
+		Assert.Contains("[webview] load http://content.example/yam2/azami.html", Game.Printed());
+		Assert.Contains("[webview] visible True", Game.Printed());
+		Assert.Contains("[webview] margins 40 85 40 198", Game.Printed()); // on the 640 x 1136 screen
 		string open = Game.Show();
 		Assert.Contains("AzamiPanel", open);
 		Assert.DoesNotContain("StartButton", open);
 
 		Game.Do("tap AzamiClose");
 		Game.Do("wait 0.3");
-		Assert.Contains("[webview] visible False", Printed());
+		Assert.Contains("[webview] visible False", Game.Printed());
 		string closed = Game.Show();
 		Assert.DoesNotContain("AzamiPanel", closed);
 		Assert.Contains("StartButton", closed);
@@ -204,8 +199,8 @@ public class BootTests
 		Engine.Printed.Clear();
 		Assert.Equal("", Game.Do("page close"));
 		Game.Do("wait 0.3");
-		Assert.Contains("[webview] visible False", Printed());
-		Assert.Contains("[url] https://play.google.com/", Printed());
+		Assert.Contains("[webview] visible False", Game.Printed());
+		Assert.Contains("[url] https://play.google.com/", Game.Printed());
 		Assert.Contains("StartButton", Game.Show());
 		Assert.Equal("no open page", Game.Do("page again"));
 	}
@@ -220,12 +215,12 @@ public class BootTests
 		Game.Do("wait 0.3");
 		Assert.True(QuitWindow.Instance.open);
 		Assert.Contains("QuitMessage  text=Quit the game?", Game.Show());
-		Assert.Contains("[se] button", Printed());
+		Assert.Contains("[se] button", Game.Printed());
 		Engine.Printed.Clear();
 		Game.Do("key escape");
 		Game.Do("wait 0.3");
 		Assert.False(QuitWindow.Instance.open);
-		Assert.Contains("[se] button", Printed());
+		Assert.Contains("[se] button", Game.Printed());
 
 		App.Archive.Item.AddFish(7);
 		Game.Do("key escape");

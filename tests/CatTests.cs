@@ -29,7 +29,7 @@ public class CatTests
 	static void EmptyMap()
 	{
 		Game.ToMap();
-		CloseTutorials();
+		Game.CloseTutorials();
 		for (int a = 1; a <= 20; a++)
 		{
 			for (int s = 1; s <= 5; s++)
@@ -38,15 +38,6 @@ public class CatTests
 			}
 		}
 		Arc.Cat.SetAdventStartTime(TimeManager.nowTime);
-	}
-
-	static void CloseTutorials()
-	{
-		for (int i = 0; i < 5 && App.Window.TutorialWindow.Instance.open; i++)
-		{
-			Game.Do("tap TutorialWindow");
-			Game.Do("wait 0.6");
-		}
 	}
 
 	static string Line(string show, string path)
@@ -234,7 +225,7 @@ public class CatTests
 		Arc.Cat.SetAdventStartTime(TimeManager.nowTime - 10);
 		Search();
 		Game.Do("wait 2.2");
-		CloseTutorials();
+		Game.CloseTutorials();
 		Arc.Cat.SetAdventStartTime(TimeManager.nowTime - 1000);
 		Game.Do("wait 0.6");
 		Assert.Equal(0, Total());
@@ -297,7 +288,7 @@ public class CatTests
 		Assert.InRange(TimeManager.nowTime - Arc.Item.CatSummonStopTime, 0, 1);
 		Assert.DoesNotContain("CatTimer", Game.Show());
 		Game.Do("wait 2.2");
-		CloseTutorials();
+		Game.CloseTutorials();
 		Arc.Item.CatSummonStartTime -= 20;
 		Arc.Item.CatSummonStopTime -= 20;
 		EnemyManager.Instance.Escape();

@@ -52,4 +52,22 @@ public static class Game
 	{
 		return Do("show");
 	}
+
+	/// <summary>Everything the game printed since it started.</summary>
+	public static string Printed()
+	{
+		return string.Join("\n", Engine.Printed);
+	}
+
+	/// <summary>Closes the tutorials that open one after another (an open window pauses the game).</summary>
+	public static void CloseTutorials()
+	{
+		for (int i = 0; i < 12 && App.Window.TutorialWindow.Instance.open; i++)
+		{
+			Do("wait 0.6");
+			Do("tap TutorialWindow");
+			Do("wait 0.5");
+		}
+		Assert.False(App.Window.TutorialWindow.Instance.open);
+	}
 }

@@ -34,11 +34,7 @@ public class HelperTests
 	static void MapNoWindow()
 	{
 		Game.ToMap();
-		while (App.Window.TutorialWindow.Instance.open)
-		{
-			Game.Do("tap TutorialWindow");
-			Game.Do("wait 0.6");
-		}
+		Game.CloseTutorials();
 		mark = Engine.Printed.Count;
 	}
 
@@ -223,10 +219,9 @@ public class HelperTests
 		Game.Do("wait 0.15");
 		Assert.Equal(Vector3.one, fish.localScale);
 
-		// smoke wanders inside its 20 x 20 box around where it started
+		// smoke wanders inside its 20 x 20 box around where the scene placed it (the origin)
 		var smoke = Engine.Find("SmokeEffect").transform;
-		Vector3 start = smoke.localPosition;
-		var xs = Enumerable.Range(0, 120).Select(i => { Player.Frame(); return smoke.localPosition.x - start.x; }).ToList();
+		var xs = Enumerable.Range(0, 120).Select(i => { Player.Frame(); return smoke.localPosition.x; }).ToList();
 		Assert.All(xs, x => Assert.InRange(x, -10.01f, 10.01f));
 		Assert.True(xs.Distinct().Count() > 10);
 

@@ -16,18 +16,7 @@ public class PlayerTests
 	static void ToMap()
 	{
 		Game.ToMap();
-		CloseTutorials();
-	}
-
-	static void CloseTutorials()
-	{
-		for (int i = 0; i < 8 && TutorialWindow.Instance.open; i++)
-		{
-			Game.Do("wait 1");
-			Game.Do("tap TutorialWindow");
-			Game.Do("wait 0.5");
-		}
-		Assert.False(TutorialWindow.Instance.open);
+		Game.CloseTutorials();
 	}
 
 	static string Line(string show, string path)
@@ -48,7 +37,7 @@ public class PlayerTests
 		Assert.Equal(Main.Status.Map, Main.Instance.status);
 		Game.Do("tap Area01");
 		Game.Do("wait 1");
-		CloseTutorials();
+		Game.CloseTutorials();
 		P.AddExp(28);
 		P.health = 2;
 		Engine.Printed.Clear();
@@ -63,7 +52,7 @@ public class PlayerTests
 		Game.Do("wait 6");
 		Assert.Equal(new[] { "[se] levelUp1", "[se] levelUp2" }, Engine.Printed.Where(l => l.StartsWith("[se] levelUp")));
 		Assert.Contains("Header/Level  sprite=level_2", Game.Show());
-		CloseTutorials();
+		Game.CloseTutorials();
 		Assert.True(App.Archive.Tutorial.GetRead(8));
 		Game.Do("tap MapButton");
 		Game.Do("wait 1");
@@ -153,7 +142,7 @@ public class PlayerTests
 		Assert.True(TutorialWindow.Instance.open);
 		P.SetAddHealthStartTime(TimeManager.nowTime - 1000);
 		Game.Do("wait 0.2");
-		CloseTutorials();
+		Game.CloseTutorials();
 		Assert.Equal(2, P.health);
 		Assert.InRange(TimeManager.nowTime - P.GetAddHealthStartTime(), 30, 32);
 		// ten intervals at once stop at the maximum
@@ -200,7 +189,7 @@ public class PlayerTests
 		App.Archive.Enemy.SetCaptureNum(1, 1);
 		P.AddExp(15);
 		Game.Do("wait 6");
-		CloseTutorials();
+		Game.CloseTutorials();
 		show = Game.Show();
 		Assert.Contains("Menu/NoteButton/NoteNew  sprite=note_new", show);
 		Assert.Contains("Menu/AlbumButton/AlbumNew  sprite=album_new", show);
@@ -215,7 +204,7 @@ public class PlayerTests
 		// status: the monster's level during a search (captured once: its level sprite)
 		EnemyManager.Instance.CreateEnemy(Kit.Data<EnemyData>("EnemyData").EnemyList[0]);
 		Game.Do("wait 4");
-		CloseTutorials();
+		Game.CloseTutorials();
 		Assert.Contains("Status/StatusApp  sprite=status_level_1", Game.Show());
 		// menu: each button opens its screen; on the album the header hides, the menu stays
 		foreach (var (button, status) in new[] { ("ShopButton", Main.Status.Shop), ("NoteButton", Main.Status.Note),
@@ -223,7 +212,7 @@ public class PlayerTests
 		{
 			Game.Do("tap MapButton");
 			Game.Do("wait 1");
-			CloseTutorials();
+			Game.CloseTutorials();
 			Assert.Equal("", Game.Do("tap " + button));
 			Game.Do("wait 1");
 			Assert.Equal(status, Main.Instance.status);
@@ -233,7 +222,7 @@ public class PlayerTests
 				Game.Do("wait 1");
 			}
 		}
-		CloseTutorials();
+		Game.CloseTutorials();
 		show = Game.Show();
 		Assert.DoesNotContain("UI/Header/", show);
 		Assert.Contains("UI/Menu/MapButton", show);
@@ -255,7 +244,7 @@ public class PlayerTests
 		Game.Do("wait 2");
 		Assert.Contains("[se] gameStart", Engine.Printed);
 		Assert.Contains("[bgm] mapAndArea", Engine.Printed);
-		CloseTutorials();
+		Game.CloseTutorials();
 		Engine.Printed.Clear();
 		Game.Do("tap NoteButton");
 		Game.Do("wait 1");
@@ -299,10 +288,10 @@ public class PlayerTests
 		var enemy = Kit.Data<EnemyData>("EnemyData").EnemyList[0];
 		EnemyManager.Instance.CreateEnemy(enemy);
 		Game.Do("wait 4");
-		CloseTutorials();
+		Game.CloseTutorials();
 		Game.Do(string.Format("tap Area{0:D2}", App.Archive.Enemy.AreaId));
 		Game.Do("wait 1");
-		CloseTutorials();
+		Game.CloseTutorials();
 		Engine.Printed.Clear();
 		int health = P.health;
 		Game.Do("wait 10");
