@@ -298,6 +298,11 @@ namespace Host
 				Vector3 p = r.transform.localPosition, k = r.transform.localScale;
 				return string.Format(Inv, "sprite={0} at {1:0.##},{2:0.##} scale {3:0.##},{4:0.##}", r.sprite.name, p.x, p.y, k.x, k.y);
 			}
+			if (c is Animator an)
+			{
+				// No clips play here, so an animator shows as the state it was told to play ("Empty": nothing).
+				return !an.enabled || string.IsNullOrEmpty(an.state) || an.state == "Empty" ? null : "anim=" + an.state;
+			}
 			if (c is GUIText g)
 			{
 				return !g.enabled || string.IsNullOrEmpty(g.text) ? null : "text=" + g.text;

@@ -200,7 +200,9 @@ public class PlayerTests
 		App.Archive.Enemy.LotteryNum = 2;
 		Player.Frame();
 		Assert.Equal(1, Count("[se] enemyStatus"));
-		Assert.Contains("Status/MoodMedium/MoodMediumFlash1", Game.Show());
+		show = Game.Show();
+		Assert.Contains("Status/StatusMood  anim=status_mood_medium", show);
+		Assert.Contains("Status/MoodMedium/MoodMediumFlash1", show);
 		// status: the monster's level during a search (captured once: its level sprite)
 		EnemyManager.Instance.CreateEnemy(Kit.Data<EnemyData>("EnemyData").EnemyList[0]);
 		Game.Do("wait 4");

@@ -51,7 +51,10 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public void Play(string stateName) { }
+		// The state last played (no clips run here); the host's `show` prints it.
+		public string state { get; private set; }
+
+		public void Play(string stateName) { state = stateName; }
 
 		public void SetTrigger(string name) { }
 	}
