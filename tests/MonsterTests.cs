@@ -290,6 +290,15 @@ public class MonsterTests
 			string map = Game.Show();
 			Assert.Contains(string.Format("Area{0:D2}/Enemy{1}Icon", id, id == E.AreaId ? "Exist" : "Not"), map);
 		}
+
+		// a later hint in the same session waits its 3 s too
+		App.Archive.Hint.Active = true;
+		App.Archive.Hint.Use = false;
+		Game.Do("tap Area" + area.ToString("D2"));
+		Game.Do("wait 0.5");
+		CloseWindows();
+		Game.Do("tap HintPickup");
+		Assert.False(App.Archive.Hint.Use);
 	}
 
 	[Fact]

@@ -30,7 +30,7 @@ namespace App.Window
     /// <summary>
     /// 閉じた
     /// </summary>
-    private void OnDisabe()
+    private void OnDisable()
     {
       StopCoroutine("Anime");
     }
