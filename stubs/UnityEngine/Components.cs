@@ -14,8 +14,8 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		// Settable here so tests can give a placeholder clip a length (Unity's is read-only).
-		public float length { get; set; }
+		// Clips here are blank placeholders: no length.
+		public float length { get; }
 	}
 
 	public class Renderer : Component

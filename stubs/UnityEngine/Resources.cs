@@ -11,36 +11,27 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		static string folder;
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
-		public static string Folder
+		static string Folder
 		{
-			get { return folder ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-			set { folder = value; }
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-		// The asset's type is the ScriptableObject class named like the file.
-		public static Object Load(string path) { return Load(path, null); }
-
 		internal static void Clear()
 		{
 			loaded.Clear();
-			folder = null;
 		}
 
 		static Object Load(string path, Type type)
 		{
 			Object o;
-			if (loaded.TryGetValue(path, out o) && o && (type == null || type.IsInstanceOfType(o))) return o;
+			if (loaded.TryGetValue(path, out o) && o && type.IsInstanceOfType(o)) return o;
 			string file = Path.Combine(Folder, path + ".json");
 			if (!File.Exists(file)) return null;
 			string leaf = Path.GetFileName(path);
-			if (type == null || type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type)) type = FindType(leaf);
-			if (type == null) return null;
 			ScriptableObject so = ScriptableObject.CreateInstance(type);
 			so.name = leaf;
 			loaded[path] = so;
@@ -56,24 +47,6 @@ namespace UnityEngine
 				throw new InvalidDataException(file + ": " + e.Message, e);
 			}
 			return so;
-		}
-
-		static Type FindType(string name)
-		{
-			Type found;
-			if (types.TryGetValue(name, out found)) return found;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type[] all;
-				try { all = a.GetTypes(); }
-				catch (ReflectionTypeLoadException e) { all = e.Types; }
-				foreach (Type t in all)
-				{
-					if (t != null && t.Name == name && !t.IsAbstract && typeof(ScriptableObject).IsAssignableFrom(t)) found = t;
-				}
-			}
-			types[name] = found;
-			return found;
 		}
 
 		// Unity never leaves a serialized string, list, array or serializable class null: missing ones get empty values.
