@@ -57,7 +57,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static int touchCount { get { return touches_; } }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
