@@ -222,6 +222,7 @@ public class CatTests
 		Assert.Equal(3, Total());
 		// a search: the 10 s already run are kept, nothing is counted however long it lasts
 		EmptyMap();
+		Game.Do("wait 0.6"); // one unpaused check, so no span held from the tutorials' pause is left
 		Arc.Cat.SetAdventStartTime(TimeManager.nowTime - 10);
 		Search();
 		Game.Do("wait 2.2");
