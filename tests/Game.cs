@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -6,8 +7,14 @@ using Xunit;
 /// <summary>Starts the game as a player would, from Boot with no save on the phone.</summary>
 public static class Game
 {
-	public const string LocalFile = "/data/data/jp.co.norvora.yamishibai2/files/archive";
-	public const string SDCardFile = "/mnt/sdcard/Android/data/jp.co.norvora.yamishibai2/files/archive";
+	/// <summary>Boot's save paths: the phone's internal and SD-card app folders.</summary>
+	public static readonly string LocalFile = BootPath("LocalFilePath");
+	public static readonly string SDCardFile = BootPath("SDCardFilePath");
+
+	static string BootPath(string field)
+	{
+		return (string)typeof(App.Boot).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+	}
 
 	public static void DeleteSaves()
 	{
