@@ -177,6 +177,19 @@ public class MonsterTests
 		Assert.Equal(fish + 30, App.Archive.Item.FishNum);
 	}
 
+	// From an open dialog: Yes (no cans) -> "Go to the shop?" Yes -> the shop -> Map; the dialog comes back.
+	static void ShopAndBack()
+	{
+		Game.Do("tap MessageYes");
+		Game.Do("wait 0.5");
+		Game.Do("tap MessageYes");
+		Game.Do("wait 1.5");
+		Assert.Equal(Main.Status.Shop, Main.Instance.status);
+		CloseWindows();
+		Game.Do("tap MapButton");
+		Game.Do("wait 1.5");
+	}
+
 	[Fact]
 	public void ATimeOutOffersMoreTimeForACanThenTheShopThenTheEscapeAndOnTheTitleEscapesAtOnce()
 	{
@@ -197,6 +210,8 @@ public class MonsterTests
 		Assert.Contains("text=You have no cans. Go to the shop?", Game.Show());
 		Game.Do("tap MessageNo");
 		Game.Do("wait 0.5");
+		Assert.Contains("Use 1 can for more time?", Game.Show());
+		ShopAndBack();
 		Assert.Contains("Use 1 can for more time?", Game.Show());
 		Game.Do("tap MessageNo");
 		Game.Do("wait 0.5");
@@ -239,6 +254,8 @@ public class MonsterTests
 		Assert.Contains("text=You have no cans. Go to the shop?", Game.Show());
 		Game.Do("tap MessageNo");
 		Game.Do("wait 0.5");
+		Assert.Contains("You are out of hearts!", Game.Show());
+		ShopAndBack();
 		Assert.Contains("You are out of hearts!", Game.Show());
 		Game.Do("tap MessageNo");
 		Game.Do("wait 0.5");

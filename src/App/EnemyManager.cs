@@ -677,10 +677,10 @@ namespace App
         /// <param name="no">「いいえ」を押したときの動作</param>
         private void OpenWindow(string msg, System.Action yes, System.Action no)
         {
-            // When paused, nothing opens, but the caller has already set openReturnTimeWindow, so
-            // it stays set and no timeout dialog reopens until something clears it.
+            // When paused, nothing opens; clearing the caller's flag lets ReturnTimeCheck try again later.
             if (Main.Instance.pause)
             {
+                openReturnTimeWindow = false;
                 return;
             }
 
@@ -757,11 +757,11 @@ namespace App
 
         private void MessageShow(string textKey, System.Action<bool> callback)
         {
-            // Returning early leaves openPlayerRecoveryWindow set, so no recovery dialog opens
-            // again until it is cleared.
+            // When paused, nothing opens; clearing the flag lets PlayerRecoveryCheck try again later.
             if (Main.Instance.pause)
             {
                 Debug.LogError("メッセージウィンドウが既に表示されています.");
+                openPlayerRecoveryWindow = false;
                 return;
             }
 
