@@ -77,6 +77,10 @@ namespace Host
 				return "stopped";
 			}
 			string rest = parts.Length > 1 ? parts[1].Trim() : "";
+			if (Engine.Paused && (parts[0] == "tap" || parts[0] == "drag" || parts[0] == "key" || parts[0] == "touch"))
+			{
+				return "the app is paused";
+			}
 			switch (parts[0])
 			{
 				case "tap":

@@ -181,7 +181,7 @@ public class CatTests
 		Assert.Equal("collider disabled", Game.Do("tap Cat_02"));
 		Assert.Equal(2, Arc.Player.exp);
 		Game.Do("wait 0.3");
-		Assert.DoesNotContain("/Cats/", Game.Show());
+		Assert.Equal("UI Root/Area/Field/Cats/Cat_02  anim=Vanish", Assert.Single(Game.Show().Split('\n'), l => l.Contains("/Cats/")));
 	}
 
 	[Fact]
@@ -305,11 +305,14 @@ public class CatTests
 		Assert.Equal(8, Total());
 		Assert.InRange(Arc.Item.CatSummonStartTime + 60 - TimeManager.nowTime, 34, 35);
 		// paused with 2 s left, 31 s away: 2 cats, then 29 s at 15 s a cat: 1 more; the lure ends
+		// (paid once, on resume: no frame runs while paused, and no tap is taken)
 		EmptyMap();
 		Arc.Item.CatSummon = true;
 		Arc.Item.CatSummonStartTime = Arc.Item.CatSummonStopTime = TimeManager.nowTime - 58;
 		Game.Do("pause");
 		Away(31);
+		Game.Do("wait 1");
+		Assert.Equal("the app is paused", Game.Do("tap Area01"));
 		Game.Do("resume");
 		Game.Do("wait 0.1");
 		Assert.Equal(3, Total());

@@ -132,10 +132,12 @@ public class MonsterTests
 		Assert.Equal(5, App.Archive.Player.health); // one attack of 1 within the 6-10 s of level 1
 		Assert.True(Engine.Find("AttackEffect").activeSelf);
 		Assert.Contains("[vibrate]", New());
+		Assert.Contains("Monster/Wrap/Body  anim=Attack", Game.Show());
 
 		Game.Do("tap Monster");
 		Assert.Equal(data.Health - 1, E.Health);
 		Assert.Contains("[se] attack", New());
+		Assert.Contains("Monster/Wrap/Body  anim=Damage", Game.Show());
 	}
 
 	[Fact]
@@ -151,6 +153,7 @@ public class MonsterTests
 		}
 		Assert.False(E.Active);
 		Assert.Contains("[se] enemyDie", New());
+		Assert.Contains("Monster/Wrap/Body  anim=Die", Game.Show());
 		Game.Do("wait 2.6");
 		Assert.Contains("GetEnemy/Surprise  texture=enemy_01_surprise", Game.Show());
 		Game.Do("wait 2.6");

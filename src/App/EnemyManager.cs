@@ -760,7 +760,6 @@ namespace App
             // When paused, nothing opens; clearing the flag lets PlayerRecoveryCheck try again later.
             if (Main.Instance.pause)
             {
-                Debug.LogError("メッセージウィンドウが既に表示されています.");
                 openPlayerRecoveryWindow = false;
                 return;
             }

@@ -51,12 +51,12 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		// The state last played (no clips run here); the host's `show` prints it.
+		// The state last played or triggered (no clips run here); the host's `show` prints it.
 		public string state { get; private set; }
 
 		public void Play(string stateName) { state = stateName; }
 
-		public void SetTrigger(string name) { }
+		public void SetTrigger(string name) { state = name; }
 	}
 
 	public sealed class AnimationState

@@ -37,6 +37,8 @@ namespace UnityEngine
 		public static string CurrentScene { get; private set; }
 		public static bool Building { get; set; }
 		public static bool QuitRequested { get; internal set; }
+		// From OnApplicationPause(true) to OnApplicationPause(false) the app is in the background: no frame runs.
+		public static bool Paused { get; private set; }
 		public static List<string> Printed { get; } = new List<string>();
 		// Exceptions thrown by game code inside messages, coroutines and invokes (logged to stderr and kept going, as Unity does).
 		public static List<Exception> Exceptions { get; } = new List<Exception>();
@@ -62,6 +64,7 @@ namespace UnityEngine
 
 		public static void Step(float dt)
 		{
+			if (Paused) return;
 			frame++;
 			Time.deltaTime = dt;
 			Time.now += dt;
@@ -119,6 +122,7 @@ namespace UnityEngine
 			CurrentScene = null;
 			Building = false;
 			QuitRequested = false;
+			Paused = false;
 			Printed.Clear();
 			Exceptions.Clear();
 			frame = 0;
@@ -165,6 +169,7 @@ namespace UnityEngine
 				MethodInfo m = M(mb).pause;
 				if (m != null && !mb.destroyed) Call(mb, m, m.GetParameters().Length == 1 ? args : null);
 			}
+			Paused = paused;
 		}
 
 		public static void ApplicationQuit()
