@@ -23,8 +23,8 @@ public class NGUISpriteAnime : MonoBehaviour {
 			OnEnable();
 		}
 		for(int i = 0; i < spriteNum; i++) {
-			if((1.0f / spriteNum) * i <= value &&
-				1.0f / value < spriteNum * (i + 1.0f)) {
+			if((1.0f / spriteNum) * i < value &&
+				value <= (1.0f / spriteNum) * (i + 1.0f)) {
 				sprite.spriteName = spriteNameList[i];
 			}
 		}

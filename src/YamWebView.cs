@@ -24,11 +24,12 @@ public class YamWebView : MonoBehaviour
   private string m_url;
 
   /// <summary>
-  /// Overwrites the static references without checking, so a second call orphans the first
-  /// instance. needBg and marginBottom are stored but the job below does not use them.
+  /// A second call first destroys the earlier instance and its web view. needBg is stored but
+  /// the job below does not use it.
   /// </summary>
   public static void CreateWebView(string url, bool needBg = true, int marginBottom = 0)
   {
+    DestroyWebView();
     sm_gameObject = new GameObject("YamWebView");
     sm_instance = sm_gameObject.AddComponent<YamWebView>();
     sm_instance.m_url = url;
@@ -93,7 +94,7 @@ public class YamWebView : MonoBehaviour
 
   private System.Collections.IEnumerator WebViewJob()
   {
-    WebViewManager.StartWebView(m_url, 0, 0, 0, 0);
+    WebViewManager.StartWebView(m_url, 0, 0, 0, m_marginBottom);
     m_existWebView = true;
 
     // Keeps the job alive forever; the web view lives until this object is destroyed.

@@ -58,11 +58,11 @@ public class HelperTests
 		WebViewManager.EvaluateJS("g()"); // not started: refused
 		Assert.Empty(New());
 
-		YamWebView.CreateWebView("http://yam.example/");
+		YamWebView.CreateWebView("http://yam.example/", true, 100);
 		Assert.False(YamWebView.IsStarted());
 		Player.Frame();
 		Assert.True(YamWebView.IsStarted());
-		Assert.Equal("[webview] load http://yam.example/", New()[0]);
+		Assert.Equal(new[] { "[webview] load http://yam.example/", "[webview] margins 0 0 0 100" }, New().Take(2));
 		Assert.Equal(1, Views);
 		YamWebView.DestroyWebView();
 		Player.Frame();
@@ -198,7 +198,7 @@ public class HelperTests
 		Assert.False(attack.activeSelf);
 		attack.SetActive(true);
 		var scratch = Engine.Find("Scratch").GetComponent<NGUISpriteAnime>();
-		foreach (var (v, name) in new[] { (0.5f, "attack_02"), (0.9f, "attack_03"), (0f, "") })
+		foreach (var (v, name) in new[] { (0.2f, "attack_01"), (0.5f, "attack_02"), (0.9f, "attack_03"), (0f, "") })
 		{
 			scratch.value = v; // the effect's clip animates it from 0 to 1; 0 clears the sprite
 			Player.Frame();

@@ -170,6 +170,9 @@ public class MonsterTests
 		Assert.Equal(3, shared.Split('\n').Count(l => l == "[vibrate]"));
 
 		Game.Do("tap GetView");
+		Game.Do("wait 0.6");
+		Assert.Contains("TutorialMessage  text=Fish are spent", Game.Show()); // tutorial 9: the rumor waits for it
+		Assert.False(MessageWindow.Instance.open);
 		string texts = string.Join("\n", CloseWindows(true));
 		Assert.Contains("Rumor 5 is now open in the album.", texts);
 		Assert.Contains("Every rumor is known. The TV report is open", texts);
@@ -339,7 +342,7 @@ public class MonsterTests
 		Game.Do("wait 0.6");
 		New();
 		Game.Do("pause");
-		Assert.Contains("setNotification(120, 1, Cats are back, The shadow cats are back in town.", New()); // 8 cats x 15 s
+		Assert.Contains("setNotification(120000, 1, Cats are back, The shadow cats are back in town.", New()); // 8 cats x 15 s, in ms
 		Game.Do("resume");
 		Assert.Matches(@"NotifyPlugin\.inactivate\(\)\n.*setNotification\(0, 0,[^\n]*\n.*NotifyPlugin\.activate\(2026", New());
 		App.Archive.Setting.Gimmick = false;

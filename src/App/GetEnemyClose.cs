@@ -53,7 +53,9 @@ namespace App
             {
                 addFishTutorial = false;
                 Singleton<App.Window.TutorialWindow>.Instance.Open(9, true);
-                while (Singleton<App.Window.MessageWindow>.Instance.open)
+                // The tutorial opens on the window's next update, so the wait starts a frame later.
+                yield return null;
+                while (Singleton<App.Window.TutorialWindow>.Instance.open)
                 {
                     yield return null;
                 }

@@ -120,11 +120,11 @@ namespace App {
 			//今と最も近い発生時間を探す
 			if(totalMaxNum > activeCatNum) {
 				// Cats already due since the advent start are taken off the remainder; with max 5,
-				// 2 active, 1 due and interval 600 the delay is 2 * 600.
+				// 2 active, 1 due and interval 600 the delay is 2 * 600 s, passed in ms.
 				int spawnCount = (int)((TimeManager.nowTime - Archive.Cat.GetAdventStartTime()) / interval);
 				int baseCount = totalMaxNum - activeCatNum - spawnCount;
 				if(baseCount > 0) {
-					SetCat(baseCount * interval, Archive.Setting.Audio, Archive.Setting.Vibrate);
+					SetCat(baseCount * interval * 1000, Archive.Setting.Audio, Archive.Setting.Vibrate);
 				}
 			}
 		}

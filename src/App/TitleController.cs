@@ -165,9 +165,10 @@ namespace App
                     
                     break;
                 case Status.WebView:
-                    // Set by the page callback: hide the page, close the panel, then open the
-                    // store page externally.
+                    // Set by the page callback: hide and destroy the page, close the panel, then
+                    // open the store page externally.
                     webViewObject.SetVisibility(false);
+                    Destroy(webViewObject.gameObject);
                     webViewObject = null;
 
                     this.CloseWindow(azami);
@@ -183,6 +184,7 @@ namespace App
 
                 case Status.Close:
                     webViewObject.SetVisibility(false);
+                    Destroy(webViewObject.gameObject);
                     webViewObject = null;
 
                     this.CloseWindow(azami);
@@ -286,7 +288,8 @@ namespace App
 
         public void GimmickYesButton()
         {
-            if (this.status == Status.Gimmick)
+            // A tap while the prompt is still popping up is ignored, since it could not close it.
+            if (this.status == Status.Gimmick && !this.windowAnime)
             {
                 Setting.Gimmick = true;
 
@@ -297,7 +300,7 @@ namespace App
 
         public void GimmickNoButton()
         {
-            if (this.status == Status.Gimmick)
+            if (this.status == Status.Gimmick && !this.windowAnime)
             {
                 Setting.Gimmick = false;
 

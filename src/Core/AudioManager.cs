@@ -72,7 +72,10 @@ namespace Core
             {
                 Debug.Log("SoundManager instance is already exists.");
                 Destroy(this);
+                return;
             }
+
+            instance = this;
 
             // BGM
 

@@ -19,7 +19,10 @@ namespace Core
             {
                 Debug.Log("NGUIScreenManager instance is already exists.");
                 Destroy(this);
+                return;
             }
+
+            instance = this;
 
             tex = transform.GetComponentInChildren<UITexture>();
 
@@ -39,12 +42,15 @@ namespace Core
         }
         public static void Show()
         {
+            // Ends a running fade first, so the screen is set at once.
+            Active = false;
             Tween(0, 0);
             Active = false;
         }
 
         public static void Hide()
         {
+            Active = false;
             Tween(0, 1);
             Active = false;
         }

@@ -95,7 +95,7 @@ namespace Core {
 			// Hue is in degrees. Example: hue 150 gives sector 2 and f 0.5. A negative hue gives a
 			// negative sector and ends up returning white.
 			int i = (int)hue / 60 % 6;
-			float f = hue / 60f - i;
+			float f = hue / 60f - (int)hue / 60;
 
 			float p = val * (1 - saturation);
 			float q = val * (1 - f * saturation);
