@@ -135,7 +135,7 @@ namespace App
 			{
 				// The "new" flag is cleared only when the info view is opened. The list view
 				// leaves it alone.
-				App.Archive.Enemy.SetSawAlbum(enemy.Id, captureRare: true);
+				App.Archive.Enemy.SetSawAlbum(enemy.Id, true);
 			}
 		}
 

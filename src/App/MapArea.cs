@@ -77,7 +77,7 @@ namespace App
 					SetIcon(Icon.EnemyRumor);
 				}
 				// 今まで見つけたヒントの半径
-				else if(Archive.Hint.Active && Archive.Hint.Use && Archive.Hint.GetviewWasArea(areaId))
+				else if(Archive.Hint.Active && Archive.Hint.Use && Archive.Hint.GetViewWasArea(areaId))
 				{
 					// 今いる地域かどうか
 					if(areaId == Archive.Enemy.AreaId)

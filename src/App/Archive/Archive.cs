@@ -309,12 +309,9 @@ namespace App.Archive
             return global::Core.Archive.GetBool("Enemy_" + enemyId + "_SawAlbum", false);
 		}
 
-		/// <summary>
-		/// The parameter is named captureRare but sets the SawAlbum flag.
-		/// </summary>
-		public static void SetSawAlbum(int enemyId, bool captureRare)
+		public static void SetSawAlbum(int enemyId, bool value)
 		{
-			global::Core.Archive.SetBool("Enemy_" + enemyId + "_SawAlbum", captureRare);
+			global::Core.Archive.SetBool("Enemy_" + enemyId + "_SawAlbum", value);
 		}
 
 		public static bool Lottery
@@ -570,7 +567,7 @@ namespace App.Archive
             global::Core.Archive.SetBool("Hint_" + areaId + "_View", value);
 		}
 
-		public static bool GetviewWasArea(int areaId)
+		public static bool GetViewWasArea(int areaId)
 		{
 			return global::Core.Archive.GetBool("Hint_" + areaId + "_ViewWas", false);
 		}
