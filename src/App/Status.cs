@@ -23,8 +23,6 @@ namespace App
         [SerializeField]
         private Animator mood;
 
-        #region AddED
-
         [SerializeField]
         private string appNew;
 
@@ -34,8 +32,6 @@ namespace App
         [SerializeField]
         private string rareAppSuffix;
 
-        #endregion
-        
         [SerializeField]
         private GameObject adventEffect;
 
@@ -137,8 +133,6 @@ namespace App
             }
         }
 
-        #region MarkED
-
         /// <summary>
         /// Shows only the effect for the current mood; Empty leaves the effects untouched.
         /// </summary>
@@ -178,6 +172,5 @@ namespace App
             this.moodMedium.SetActive(false);
             this.moodStrong.SetActive(false);
         }
-        #endregion
     }
 }
