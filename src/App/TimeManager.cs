@@ -5,7 +5,7 @@ namespace App {
 	public class TimeManager : ManagerBase<TimeManager> {
 		public static long TimeToLong(DateTime time) {
 			// Ticks are 100 ns units, so this gives whole seconds since year 1 in local time.
-			return time.Ticks / 10000000L;
+			return time.Ticks / TimeSpan.TicksPerSecond;
 		}
 
 		public static long nowDay {
@@ -13,7 +13,7 @@ namespace App {
 		}
 
 		public static long nowTime {
-			get { return DateTime.Now.Ticks / 10000000L; }
+			get { return DateTime.Now.Ticks / TimeSpan.TicksPerSecond; }
 		}
 
 		public static long lastTime {
