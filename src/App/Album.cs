@@ -129,7 +129,7 @@ namespace App
 				nameLabel.text = "？？？";
 				nameLabel.color = Color.gray;
 				numLabel.color = Color.gray;
-				newIcon.SetActive(value: false);
+				newIcon.SetActive(false);
 			}
 			if (capNum > 0 && info && !sawAlbum)
 			{

@@ -39,7 +39,7 @@ namespace App
             this.minPageId = 0;
             // Last page index is ceil(enemies / slots) - 1, e.g. 13 enemies over 6 slots gives
             // pages 0..2; the final page may hold ids past the last enemy.
-            this.maxPageId = Mathf.CeilToInt((float)this.enemyData.EnemyList.Count / (float)this.albumList.Count) - 1;
+            this.maxPageId = Mathf.CeilToInt((float)this.enemyData.EnemyList.Count / this.albumList.Count) - 1;
             // Seeded from the first entry, so an empty EnemyList throws here.
             this.minEnemyId = this.enemyData.EnemyList[0].Id;
             this.enemyData.EnemyList.ForEach(delegate(Data.EnemyData.Enemy a)

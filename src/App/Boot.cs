@@ -129,7 +129,7 @@ namespace App
 			// FilePath has to be set before Load so that later saves write to the same place.
 			Core.Archive.FilePath = ((folderType != Boot.FolderType.Local) ? SDCardFilePath : LocalFilePath);
 			Core.Archive.Load();
-			boot.SetActive(value: false);
+			boot.SetActive(false);
 			Debug.Log("Go Scene Main");
 			Application.LoadLevel("Main");
 		}

@@ -61,7 +61,7 @@ namespace App
 				bool flag = spawnPoint.reverse;
 				BoxCollider component = base.GetComponent<BoxCollider>();
                 component.size = new Vector3(cat.colliderSize.x * 1.1f, cat.colliderSize.y * 1.1f, component.size.z);
-                component.center = new Vector3((float)((!flag) ? 1 : -1) * cat.colliderCenter.x, cat.colliderCenter.y, component.center.z);
+                component.center = new Vector3(((!flag) ? 1 : -1) * cat.colliderCenter.x, cat.colliderCenter.y, component.center.z);
 				float num = 0f;
 				switch (cat.spriteName)
 				{

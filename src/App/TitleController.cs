@@ -121,7 +121,7 @@ namespace App
             this.windowAnime = false;
 
             // 抵消掉导致上下内边框不是20的像素差，保证四个角的坐标精准
-            pos_y = ToRoundDown((float)Screen.height / (float)Screen.width * basis_y, 2);
+            pos_y = ToRoundDown((float)Screen.height / Screen.width * basis_y, 2);
 
             this.SetText();
         }

@@ -24,7 +24,7 @@ namespace Core
 
         private void UpdateHeight()
         {
-            decimal aspect = (decimal)Screen.height / (decimal)Screen.width;
+            decimal aspect = (decimal)Screen.height / Screen.width;
 
             var height = (int)(manualWidth * aspect);
 

@@ -27,8 +27,8 @@ namespace Core
         {
             if (cam)
             {
-                decimal manRatio = (decimal)manualHeight / (decimal)manualWidth;
-                decimal screenRatio = (decimal)Screen.height / (decimal)Screen.width;
+                decimal manRatio = (decimal)manualHeight / manualWidth;
+                decimal screenRatio = (decimal)Screen.height / Screen.width;
 
                 if (manRatio < screenRatio)
                 {
