@@ -85,8 +85,7 @@ namespace App
                     // TV flag.
                     if (rumor.number == 5)
                     {
-                        bool b = enemyData.EnemyList.Find(a => a.Id == Archive.Enemy.Id).TV;
-                        if (b)
+                        if (enemyData.EnemyList.Find(a => a.Id == Archive.Enemy.Id).TV)
                         {
                             OpenLastRumorTVWindow(Close);
                         }

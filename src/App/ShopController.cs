@@ -273,13 +273,9 @@ namespace App
                 Singleton<LinkWindow>.Instance.Open(() => {
                     // The product is matched by shared id between the shop list and the store
                     // data; a missing entry leaves a null here.
-                    StoreData.Item a = Singleton<DataManager>.Instance.storeData.itemList.Find(v => v.id == item.id);
+                    StoreData.Item storeItem = Singleton<DataManager>.Instance.storeData.itemList.Find(v => v.id == item.id);
 
-                    string id_temp = null;
-
-                    id_temp = a.androidProductId;
-
-                    Singleton<StoreManager>.Instance.Purchase(id_temp, result =>
+                    Singleton<StoreManager>.Instance.Purchase(storeItem.androidProductId, result =>
                     {
                         StartCoroutine(Tools.Coroutine.Delay(TimeManager.now < t + TimeManager.seconds ? 0.5f : 0f,
                         () => {

@@ -57,9 +57,7 @@ namespace Core {
 		}
 
 		private static void _Feed (string link, string name, string caption, string description, Action<bool> callback = null) {
-			string linkVar = link;
-
-			FB.Feed (string.Empty, linkVar, name, caption, description, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, null, delegate(FBResult result) {
+			FB.Feed (string.Empty, link, name, caption, description, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, null, delegate(FBResult result) {
 				if (callback != null) {
 					callback (result.Error == null);
 				}
