@@ -54,9 +54,9 @@ public class SetDepth : MonoBehaviour {
 		var renderers 			= new List<Renderer>(GetComponents<Renderer>());
 		var particleSystems 	= new List<ParticleSystem>(GetComponents<ParticleSystem>());
 
-		int num;
-		typeInt.TryGetValue(type, out num);
-		var depth = num + this.depth;
+		int baseDepth;
+		typeInt.TryGetValue(type, out baseDepth);
+		var depth = baseDepth + this.depth;
 
 		components.ForEach(a => a.depth = depth);
 		colliders.ForEach(a => {

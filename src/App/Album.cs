@@ -59,10 +59,10 @@ namespace App
 
 		private void Start()
 		{
-			UIEventTrigger component = GetComponent<UIEventTrigger>();
-			if (component != null)
+			UIEventTrigger eventTrigger = GetComponent<UIEventTrigger>();
+			if (eventTrigger != null)
 			{
-				component.onClick = new System.Collections.Generic.List<EventDelegate>
+				eventTrigger.onClick = new System.Collections.Generic.List<EventDelegate>
 				{
 					new EventDelegate(ClickEvent)
 				};
@@ -82,7 +82,7 @@ namespace App
 		{
 			enemy = enemyData.EnemyList.Find((EnemyData.Enemy a) => a.Id == enemyId);
 			int capNum = (enemy != null) ? App.Archive.Enemy.GetCaptureNum(enemy.Id) : 0;
-			bool flag = enemy != null && App.Archive.Enemy.GetCaptureRare(enemy.Id);
+			bool rare = enemy != null && App.Archive.Enemy.GetCaptureRare(enemy.Id);
 			bool sawAlbum = enemy != null && App.Archive.Enemy.GetSawAlbum(enemy.Id);
 			tvOpenCapNum = -1;
 			enemyData.rumor.ForEach(delegate(EnemyData.Rumor a)
@@ -91,8 +91,8 @@ namespace App
 				// needed to unlock the TV link.
 				tvOpenCapNum = ((tvOpenCapNum < a.openCapNum) ? a.openCapNum : tvOpenCapNum);
 			});
-			rareIcon.SetActive(flag);
-			entryBg.spriteName = (flag ? rareEntryBgName : normalEntryBgName);
+			rareIcon.SetActive(rare);
+			entryBg.spriteName = (rare ? rareEntryBgName : normalEntryBgName);
 			tvIcon.enabled = (enemy != null && enemy.TV);
 			// The TV icon shows as unlocked only once captures reach the highest rumor threshold.
 			tvIcon.spriteName = ((tvOpenCapNum > capNum) ? tvOffName : tvOnName);
@@ -117,10 +117,10 @@ namespace App
 			if (capNum > 0)
 			{
 				// enemy cannot be null here, because capNum is positive only when enemy exists.
-				picture.mainTexture = (flag ? enemy.RarePicture : enemy.NormalPicture);
+				picture.mainTexture = (rare ? enemy.RarePicture : enemy.NormalPicture);
 				nameLabel.text = enemy.Name;
-				nameLabel.color = (flag ? Color.white : Color.black);
-				numLabel.color = ((!info) ? (flag ? Color.white : Color.black) : Color.black);
+				nameLabel.color = (rare ? Color.white : Color.black);
+				numLabel.color = ((!info) ? (rare ? Color.white : Color.black) : Color.black);
 				newIcon.SetActive(!sawAlbum);
 			}
 			else
@@ -149,13 +149,13 @@ namespace App
 			{
 				// Toggles between the two pictures by comparing with the one currently shown. The
 				// toggle is only available after a rare catch.
-				bool flag = picture.mainTexture == enemy.NormalPicture;
-				picture.mainTexture = (flag ? enemy.RarePicture : enemy.NormalPicture);
-				entryBg.spriteName = (flag ? rareEntryBgName : normalEntryBgName);
-				nameLabel.color = (flag ? Color.white : Color.black);
+				bool rare = picture.mainTexture == enemy.NormalPicture;
+				picture.mainTexture = (rare ? enemy.RarePicture : enemy.NormalPicture);
+				entryBg.spriteName = (rare ? rareEntryBgName : normalEntryBgName);
+				nameLabel.color = (rare ? Color.white : Color.black);
 				if (albumInfo != null)
 				{
-					albumInfo.SetColor(flag);
+					albumInfo.SetColor(rare);
 				}
 			}
 			Core.Singleton<AudioManager>.Instance.se.Button();

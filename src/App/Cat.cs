@@ -58,41 +58,41 @@ namespace App
 				this.uiSprite.MakePixelPerfect();
 				// Mirrors the cat as its spawn point was drawn; the collider center x is negated
 				// below to match the flip.
-				bool flag = spawnPoint.reverse;
-				BoxCollider component = base.GetComponent<BoxCollider>();
-                component.size = new Vector3(cat.colliderSize.x * 1.1f, cat.colliderSize.y * 1.1f, component.size.z);
-                component.center = new Vector3(((!flag) ? 1 : -1) * cat.colliderCenter.x, cat.colliderCenter.y, component.center.z);
-				float num = 0f;
+				bool reverse = spawnPoint.reverse;
+				BoxCollider boxCollider = base.GetComponent<BoxCollider>();
+                boxCollider.size = new Vector3(cat.colliderSize.x * 1.1f, cat.colliderSize.y * 1.1f, boxCollider.size.z);
+                boxCollider.center = new Vector3(((!reverse) ? 1 : -1) * cat.colliderCenter.x, cat.colliderCenter.y, boxCollider.center.z);
+				float offsetY = 0f;
 				switch (cat.spriteName)
 				{
 					case "kageneko_01":
-						num = 0f;
+						offsetY = 0f;
 						break;
 					case "kageneko_02":
-						num = 30f;
+						offsetY = 30f;
 						break;
 					case "kageneko_03":
-						num = 30f;
+						offsetY = 30f;
 						break;
 					case "kageneko_04":
-						num = 15f;
+						offsetY = 15f;
 						break;
 					case "kageneko_05":
-						num = 30f;
+						offsetY = 30f;
 						break;
 					case "kageneko_06":
-						num = -5f;
+						offsetY = -5f;
 						break;
 					case "kageneko_07":
-						num = 12f;
+						offsetY = 12f;
 						break;
 				}
                 // The per-sprite vertical offset is scaled with the cat, e.g. 30 at size 1 becomes
                 // 45.
-                num *= size * 1.5f;
-                base.transform.localPosition = new Vector3(position.x, -position.y + num + 10, 0f);
+                offsetY *= size * 1.5f;
+                base.transform.localPosition = new Vector3(position.x, -position.y + offsetY + 10, 0f);
                 base.transform.localScale = new Vector3(size * 1.5f, size * 1.5f, 1f); 
-				this.uiSprite.transform.localEulerAngles = new Vector3(0f, flag ? 180f : 0f, 0f);
+				this.uiSprite.transform.localEulerAngles = new Vector3(0f, reverse ? 180f : 0f, 0f);
 				base.gameObject.SetActive(true);
 
                 // Resets the shrink left by a previous tap, since the object is reused from the

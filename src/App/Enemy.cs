@@ -151,11 +151,11 @@ namespace App
                 enemyAnimator.Play("Wait");
                 enemyEffectAnimator.Play("Wait");
 
-                int num = Archive.Enemy.GetCaptureNum(enemy.Id);
+                int captureNum = Archive.Enemy.GetCaptureNum(enemy.Id);
                 // The appearance trigger is Rare for a rare monster, otherwise "1st" before the
                 // first capture and "2nd" after.
-                enemyAnimator.SetTrigger(Archive.Enemy.Rare ? "Rare" : (num == 0 ? "1st" : "2nd"));
-                enemyEffectAnimator.SetTrigger(Archive.Enemy.Rare ? "Rare" : (num == 0 ? "1st" : "2nd"));
+                enemyAnimator.SetTrigger(Archive.Enemy.Rare ? "Rare" : (captureNum == 0 ? "1st" : "2nd"));
+                enemyEffectAnimator.SetTrigger(Archive.Enemy.Rare ? "Rare" : (captureNum == 0 ? "1st" : "2nd"));
 
                 multipleEffectAnimator.Play(Archive.Enemy.AdventNum > 1 ? "Start" : "Empty");
 

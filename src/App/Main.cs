@@ -182,13 +182,13 @@ namespace App {
 
             // Noise, grayscale and the corner mark only show on screens where enemies appear, and
             // never over the level-up effect.
-            var p = Archive.Enemy.NoiseEffect && enemyAdvent && !levelUpEffect.activeSelf;
-            noiseEffect.enabled = p;
-            grayscaleEffect.enabled = p;
-            enemyEffectCorner.SetActive(p);
+            var enemyEffect = Archive.Enemy.NoiseEffect && enemyAdvent && !levelUpEffect.activeSelf;
+            noiseEffect.enabled = enemyEffect;
+            grayscaleEffect.enabled = enemyEffect;
+            enemyEffectCorner.SetActive(enemyEffect);
 
             if(UIController.Instance != null) {
-                UIController.Instance.EnemyAdvent(p);
+                UIController.Instance.EnemyAdvent(enemyEffect);
             }
         }
 

@@ -60,11 +60,11 @@ namespace App
             {
                 EnemyData.Enemy enemy = Singleton<DataManager>.Instance.enemyData.EnemyList.Find(a => a.Id == Archive.Enemy.Id);
 
-                int num = Archive.Enemy.GetCaptureNum(enemy.Id);
+                int captureNum = Archive.Enemy.GetCaptureNum(enemy.Id);
                 
                 // An enemy never captured shows the new sprite; otherwise the prefix plus its
                 // level, such as prefix + 3.
-                this.app.spriteName = num == 0 ? this.appNew : this.appPrefix + enemy.Level;
+                this.app.spriteName = captureNum == 0 ? this.appNew : this.appPrefix + enemy.Level;
                 
                 this.mood.Play(StatusMoodEmpty);
                 this.MoodChangeDisable();
@@ -73,13 +73,13 @@ namespace App
             {
                 this.app.spriteName = string.Empty;
 
-                int num = Archive.Enemy.LotteryNum;
+                int lotteryNum = Archive.Enemy.LotteryNum;
 
                 // LotteryNum 0 or less is empty, 1 weak, 2 to 3 medium, 4 or more strong.
                 this.moodPlayMode =
-                    (num <= 0) ? StatusMoodEmpty :
-                    (num <= 1) ? StatusMoodWeak :
-                    (num <= 3) ? StatusMoodMedium :
+                    (lotteryNum <= 0) ? StatusMoodEmpty :
+                    (lotteryNum <= 1) ? StatusMoodWeak :
+                    (lotteryNum <= 3) ? StatusMoodMedium :
                     StatusMoodStrong;
 
                 this.mood.Play(this.moodPlayMode);

@@ -226,17 +226,17 @@ namespace App
 		/// </summary>
 		private void AreaNameUpdate ()
 		{
-			var flag = false;
+			var show = false;
 			if(MapController.Instance != null && MapController.Instance.gameObject.activeSelf)
 			{
-				flag = true;
+				show = true;
 			}
 			if(AreaController.Instance != null && AreaController.Instance.gameObject.activeSelf)
 			{
-				flag = true;
+				show = true;
 			}
 
-			if(AreaController.Instance != null && flag)
+			if(AreaController.Instance != null && show)
 			{
 				areaName.text = DataManager.Instance.areaData.AreaList.Find (a => a.Id == AreaController.Instance.areaId).Name;
 			}
@@ -323,8 +323,8 @@ namespace App
 		{
 			for(var i = 0; i < spriteList.Count; i++)
 			{
-				var num = Mathf.FloorToInt (value % Mathf.Pow (10, i + 1) / Mathf.Pow (10, i));
-				spriteList[i].spriteName = numList[num];
+				var digit = Mathf.FloorToInt (value % Mathf.Pow (10, i + 1) / Mathf.Pow (10, i));
+				spriteList[i].spriteName = numList[digit];
 			}
 		}
 

@@ -36,18 +36,18 @@ namespace App
 			if(30 < counter)
 			{
 				counter = 0;
-				var flag = false;
+				var active = false;
 
 				for(var i = 1; i <= 8; i++)
 				{
 					if(OpenCheck(i) && !ReadCheck(i))
 					{
-						flag = true;
+						active = true;
 						break;
 					}
 				}
 
-				sprite.enabled = flag;
+				sprite.enabled = active;
 			}
 		}
 
