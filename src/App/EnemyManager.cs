@@ -145,7 +145,7 @@ namespace App
             debugLog.Add("敵を出すか抽選で決める.");
 
             // 抽選
-            int humber;
+            int number;
             Data.EnemyData.Lottery.Advent lottery;
             {
                 // LotteryNum counts draws since the last monster was created; CreateEnemy resets
@@ -155,9 +155,9 @@ namespace App
                 debugLog.Add("抽選 " + Archive.Enemy.LotteryNum + " 回目.");
 
                 // どれに当たるか、乱数生成
-                humber = Core.Tools.Random.Int(0, 100);
+                number = Core.Tools.Random.Int(0, 100);
 
-                debugLog.Add("Random: " + humber);
+                debugLog.Add("Random: " + number);
 
                 // 抽選回数の最大数を取得
                 var lotteryNumMax = 0;
@@ -181,7 +181,7 @@ namespace App
             debugLog.Add(probability + " 以下なら当選.");
 
             // 出る確率より乱数生成した値の方が大きければ，敵は出ずに抜ける
-            if (probability <= humber)
+            if (probability <= number)
             {
                 return;
             }
@@ -195,9 +195,9 @@ namespace App
             // probabilities sum to less than 100 and nothing is picked, groupId stays 0.
             var tmp_p = 0;
 
-            var humber_g = Core.Tools.Random.Int(100);
+            var number_g = Core.Tools.Random.Int(100);
 
-            debugLog.Add("Random: " + humber_g);
+            debugLog.Add("Random: " + number_g);
             {
                 var tmp = string.Empty;
                 advent.GroupList.ForEach(a => tmp += a.Id + ", ");
@@ -210,7 +210,7 @@ namespace App
 
                 debugLog.Add("グループID: " + a.Id + ", " + tmp_p + " 以下なら当選.");
 
-                if (tmp_p <= humber_g)
+                if (tmp_p <= number_g)
                 {
                     continue;
                 }
@@ -230,24 +230,24 @@ namespace App
             {
                 // Groups are matched against the enemy's Level field, so a group ID selects every
                 // enemy with that Level.
-                var tmp = enemyData.EnemyList.FindAll(a => a.Level == groupId);
+                var groupEnemyList = enemyData.EnemyList.FindAll(a => a.Level == groupId);
                 {
                     var __tmp = string.Empty;
-                    tmp.ForEach(a => __tmp += a.Id + ", ");
+                    groupEnemyList.ForEach(a => __tmp += a.Id + ", ");
                     debugLog.Add("指定したグループの敵リスト ID: " + __tmp);
                 }
 
-                var count = tmp.FindAll(a => Archive.Enemy.GetAdvent(a.Id));
+                var appearedEnemyList = groupEnemyList.FindAll(a => Archive.Enemy.GetAdvent(a.Id));
                 {
                     var __tmp = string.Empty;
-                    count.ForEach(a => __tmp += a.Id + ", ");
+                    appearedEnemyList.ForEach(a => __tmp += a.Id + ", ");
                     debugLog.Add("出現済みの敵リスト ID: " + __tmp);
                 }
 
                 // Within a group, enemies unlock in ID order: with none seen yet, only the lowest
                 // ID is a candidate; otherwise every ID up to the highest seen plus one is. For
                 // example, if IDs 3 and 5 have appeared, IDs up to 6 are candidates.
-                if (count.Count == 0)
+                if (appearedEnemyList.Count == 0)
                 {
                     // 指定グループで出現した都市伝説がいないので，
                     // グループの中から最もIDの低い都市伝説を対象として乱数を行う
@@ -255,7 +255,7 @@ namespace App
                     debugLog.Add("最もIDの小さい敵を登録.");
 
                     Data.EnemyData.Enemy enemy = null;
-                    tmp.ForEach(a =>
+                    groupEnemyList.ForEach(a =>
                     {
                         // Seeds the running minimum with the first element so the comparison on
                         // the next line never sees null; if the group is empty, enemy stays null
@@ -274,12 +274,12 @@ namespace App
                     debugLog.Add("出現した敵のID+1までの敵を登録.");
 
                     var id = 0;
-                    count.ForEach(a =>
+                    appearedEnemyList.ForEach(a =>
                     {
                         id = id < a.Id ? a.Id : id;
                     });
 
-                    newEnemyList = new List<Data.EnemyData.Enemy>(tmp.FindAll(a => a.Id <= id + 1));
+                    newEnemyList = new List<Data.EnemyData.Enemy>(groupEnemyList.FindAll(a => a.Id <= id + 1));
                 }
             }
 
@@ -322,9 +322,9 @@ namespace App
             var enemyCount = newEnemyList.Count;
 
             // 乱数生成
-            var humber_e = Core.Tools.Random.Int(enemyCount);
+            var number_e = Core.Tools.Random.Int(enemyCount);
 
-            var one_enemy = newEnemyList[humber_e];
+            var one_enemy = newEnemyList[number_e];
             debugLog.Add("出す敵 ID: " + one_enemy.Id);
 
             CreateEnemy(one_enemy);
@@ -378,14 +378,14 @@ namespace App
             Archive.Enemy.AreaId = -1;
             if (area != null)
             {
-                var humber = Core.Tools.Random.Int(0, 100);
+                var number = Core.Tools.Random.Int(0, 100);
                 // The priority area chance is looked up by the count of reachable secondary areas
                 // plus one, so every count that can occur needs a row in the priority table.
                 var probability = enemyData.lottery.priority.Find(
                         a => a.areaNum == (areaList.Count + 1)
                 ).probability;
 
-                if (probability > humber)
+                if (probability > number)
                 {
                     Archive.Enemy.AreaId = area.Id;
                 }
@@ -453,14 +453,14 @@ namespace App
                 }
 
                 int tmp = 0;
-                var humber = Core.Tools.Random.Int(100);
+                var number = Core.Tools.Random.Int(100);
                 foreach (var a in multiple.lotteryList)
                 {
                     tmp += a.probability;
 
                     // This is the same cumulative pick as the group draw; if the probabilities sum
                     // to less than 100, AdventNum can stay 1.
-                    if (tmp <= humber)
+                    if (tmp <= number)
                     {
                         continue;
                     }
@@ -606,8 +606,8 @@ namespace App
                 {
                     Archive.Item.SubCan(1);
 
-                    var enemies = enemyData.EnemyList.Find(a => a.Id == Archive.Enemy.Id);
-                    var adventTime = enemies.AdventTime;
+                    var enemy = enemyData.EnemyList.Find(a => a.Id == Archive.Enemy.Id);
+                    var adventTime = enemy.AdventTime;
 
                     // Setting escapeTimeLeft matters when health is zero or the game is paused:
                     // PlayerHealthCheck would otherwise keep re-anchoring the old remainder and
