@@ -115,13 +115,13 @@ namespace App
         {
             // Sprite names are 1-based, so page 0 uses prefix + "1".
             this.pageSprite.spriteName = this.pageSpritePrefix + (pageId + 1);
-            int a = this.albumList.Count;
-            foreach (Album albumList in this.albumList)
+            int slotNum = this.albumList.Count;
+            foreach (Album album in this.albumList)
             {
-                int b = this.albumList.IndexOf(albumList);
-                // Slot b on page p shows enemy minEnemyId + p * slots + b, e.g. with min id 1 and
-                // 6 slots, page 1 slot 2 is id 9.
-                albumList.Set(this.minEnemyId + pageId * a + b);
+                int slot = this.albumList.IndexOf(album);
+                // A slot on page p shows enemy minEnemyId + p * slotNum + slot, e.g. with min id 1
+                // and 6 slots, page 1 slot 2 is id 9.
+                album.Set(this.minEnemyId + pageId * slotNum + slot);
             }
             this.leftButton.SetActive(pageId != this.minPageId);
             this.rightButton.SetActive(pageId != this.maxPageId);
@@ -129,10 +129,10 @@ namespace App
 
         public void PageBack()
         {
-            int a = pageId;
+            int prevPageId = pageId;
             pageId--; 
             // Only redraw and play the sound when the clamp actually moved the page.
-            if (pageId != a)
+            if (pageId != prevPageId)
             {
                 this.Set(this.pageId);
                 AudioManager.Instance.se.AlbumPageChange();
@@ -141,9 +141,9 @@ namespace App
 
         public void PageForward()
         {
-            int a = pageId;
+            int prevPageId = pageId;
             pageId++;
-            if (pageId != a)
+            if (pageId != prevPageId)
             {
 
                 this.Set(this.pageId);

@@ -46,11 +46,11 @@ namespace App
 		public void Set(int enemyId)
 		{
             album.Set(enemyId);
-			foreach (AlbumInfoRumor current in this.rumorList)
+			foreach (AlbumInfoRumor rumor in this.rumorList)
 			{
-				int index = this.rumorList.IndexOf(current);
+				int index = this.rumorList.IndexOf(rumor);
 				// Rumor numbers are 1-based, following the order of rumorList.
-				current.Set(enemyId, index + 1);
+				rumor.Set(enemyId, index + 1);
 			}
 		}
         public void SetColor(bool rare)

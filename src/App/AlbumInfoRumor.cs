@@ -28,18 +28,18 @@ namespace App
         
         private bool OpenCheck(int number, int enemyId, Data.EnemyData enemyData)
         {
-            bool b = false;
-            Data.EnemyData.Rumor r = enemyData.rumor.Find(a => a.number == number);
-            if (r != null)
+            bool open = false;
+            Data.EnemyData.Rumor rumor = enemyData.rumor.Find(a => a.number == number);
+            if (rumor != null)
             {
                 // Unlocked once the capture count reaches openCapNum; equality counts as unlocked.
-                if (r.openCapNum <= Archive.Enemy.GetCaptureNum(enemyId))
+                if (rumor.openCapNum <= Archive.Enemy.GetCaptureNum(enemyId))
                 {
-                    b = true;
+                    open = true;
                 }
                 else
                 {
-                    b = false;
+                    open = false;
                 }
             }
             else
@@ -47,7 +47,7 @@ namespace App
                 // With no rumor definition for this number, the line stays locked.
                 Debug.LogError("null");
             }
-            return b;
+            return open;
         }
 
         private string GetMessage(int number, int enemyId, Data.EnemyData enemyData, bool open)
@@ -55,13 +55,13 @@ namespace App
             string localText = string.Empty;
             if (open)
             {
-                Data.EnemyData.Enemy e = enemyData.EnemyList.Find(a => a.Id == enemyId);
-                if (e != null)
+                Data.EnemyData.Enemy enemy = enemyData.EnemyList.Find(a => a.Id == enemyId);
+                if (enemy != null)
                 {
-                    Data.EnemyData.Enemy.Rumor r = e.rumorList.Find(a => a.number == number);
-                    if (r != null)
+                    Data.EnemyData.Enemy.Rumor rumor = enemy.rumorList.Find(a => a.number == number);
+                    if (rumor != null)
                     {
-                        localText = string.Format("{0}：{1}", number, r.message);
+                        localText = string.Format("{0}：{1}", number, rumor.message);
                     }
                 }
 			}

@@ -37,11 +37,10 @@ namespace App
             // Fixed pool of 20 cats; spawn points beyond 20 are never shown.
             for (int i = 0; i < 20; i++)
             {
-                GameObject gameObject = Tools.CreateObject(this.cat.gameObject, this.catWrap);
-                Cat component = gameObject.GetComponent<Cat>();
-                this.catList.Add(component);
-                gameObject.name = string.Format("Cat_{0:D2}", i);
-                gameObject.SetActive(false);
+                GameObject catObject = Tools.CreateObject(this.cat.gameObject, this.catWrap);
+                this.catList.Add(catObject.GetComponent<Cat>());
+                catObject.name = string.Format("Cat_{0:D2}", i);
+                catObject.SetActive(false);
             }
         }
 
@@ -71,10 +70,10 @@ namespace App
 					if (spawnPoint.active)
 					{
 						Data.CatData.Cat cat = this.catData.catList.Find((Data.CatData.Cat a) => a.id == spawnPoint.catId);
-						Data.AreaData.Area.SpawnPoint p = area.SpawnPointList.Find((Data.AreaData.Area.SpawnPoint a) => a.Id == spawnPoint.id);
+						Data.AreaData.Area.SpawnPoint spawnPointData = area.SpawnPointList.Find((Data.AreaData.Area.SpawnPoint a) => a.Id == spawnPoint.id);
 						// The area data must hold a spawn point with the same id as each active
-						// runtime spawn point, or p is null here.
-						this.catList[i].Set(spawnPoint, cat, p.Position, p.Size);
+						// runtime spawn point, or spawnPointData is null here.
+						this.catList[i].Set(spawnPoint, cat, spawnPointData.Position, spawnPointData.Size);
 					}
 					else
 					{

@@ -74,8 +74,8 @@ namespace App
         /// </summary>
         private void _Post(App.Utility.Social.Type type)
         {
-            Data.EnemyData.Enemy e = Singleton<DataManager>.Instance.enemyData.EnemyList.Find((Data.EnemyData.Enemy a) => a.Id == Archive.Enemy.Id);
-            if (e != null)
+            Data.EnemyData.Enemy enemy = Singleton<DataManager>.Instance.enemyData.EnemyList.Find((Data.EnemyData.Enemy a) => a.Id == Archive.Enemy.Id);
+            if (enemy != null)
             {
                 string title = string.Empty;
                 string localText = string.Empty;
@@ -83,18 +83,18 @@ namespace App
                 switch (type)
                 {
                     case Utility.Social.Type.Twitter:
-                        localText = string.Format(this.textData.GetText("SNS_Twitter_Message"), e.Name);
+                        localText = string.Format(this.textData.GetText("SNS_Twitter_Message"), enemy.Name);
                         App.Utility.Social.Post(type, localText);
                         break;
                     case Utility.Social.Type.Line:
-                        localText = string.Format(this.textData.GetText("SNS_Line_Message"), e.Name);
+                        localText = string.Format(this.textData.GetText("SNS_Line_Message"), enemy.Name);
                         App.Utility.Social.Post(type, localText);
                         break;
                     // Facebook uses title, message and link; the other services take only the
                     // text.
                     case Utility.Social.Type.Facebook:
                         title = this.textData.GetText("SNS_Facebook_Title");
-                        localText = string.Format(this.textData.GetText("SNS_Facebook_Message"), e.Name);
+                        localText = string.Format(this.textData.GetText("SNS_Facebook_Message"), enemy.Name);
                         url = this.textData.GetText("SNS_Facebook_URL");
                         App.Utility.Social.Post(title, localText, url);
                         break;

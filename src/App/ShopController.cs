@@ -99,11 +99,11 @@ namespace App
 
             // Start time of the store check; a reply that arrives within TimeManager.seconds of it
             // keeps the link window open another 0.5 s so it does not just flash.
-            DateTime t = TimeManager.now;
+            DateTime startTime = TimeManager.now;
             Singleton<LinkWindow>.Instance.Open(() => {
                 Singleton<StoreManager>.Instance.Check(result =>
                 {
-                    StartCoroutine(Tools.Coroutine.Delay(TimeManager.now < t + TimeManager.seconds ? 0.5f : 0f,
+                    StartCoroutine(Tools.Coroutine.Delay(TimeManager.now < startTime + TimeManager.seconds ? 0.5f : 0f,
                     () => { Singleton<LinkWindow>.Instance.Close(); }));
                 });
             });
@@ -204,11 +204,11 @@ namespace App
                  {
                      Singleton<MessageWindow>.Instance.Close(() =>
                      {
-                         List<EnemyData.Enemy> ej = this.enemyData.EnemyList.FindAll(a => a.Level == level);
-                         // ej must hold at least one enemy of this level, or the index is out of
-                         // range.
-                         EnemyData.Enemy e = ej[Tools.Random.Int(ej.Count)];
-                         Singleton<EnemyManager>.Instance.CreateEnemy(e);
+                         List<EnemyData.Enemy> enemyList = this.enemyData.EnemyList.FindAll(a => a.Level == level);
+                         // enemyList must hold at least one enemy of this level, or the index is
+                         // out of range.
+                         EnemyData.Enemy enemy = enemyList[Tools.Random.Int(enemyList.Count)];
+                         Singleton<EnemyManager>.Instance.CreateEnemy(enemy);
 
                          // Fish are taken only after the player confirms and the enemy has been
                          // created.
@@ -269,7 +269,7 @@ namespace App
         {
             if (item.kind == ItemData.Kind.Can)
             {
-                DateTime t = TimeManager.now;
+                DateTime startTime = TimeManager.now;
                 Singleton<LinkWindow>.Instance.Open(() => {
                     // The product is matched by shared id between the shop list and the store
                     // data; a missing entry leaves a null here.
@@ -277,7 +277,7 @@ namespace App
 
                     Singleton<StoreManager>.Instance.Purchase(storeItem.androidProductId, result =>
                     {
-                        StartCoroutine(Tools.Coroutine.Delay(TimeManager.now < t + TimeManager.seconds ? 0.5f : 0f,
+                        StartCoroutine(Tools.Coroutine.Delay(TimeManager.now < startTime + TimeManager.seconds ? 0.5f : 0f,
                         () => {
                             Singleton<LinkWindow>.Instance.Close();
 

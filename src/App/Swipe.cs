@@ -19,16 +19,15 @@ namespace App {
 		}
 
 		public static Status Check() {
-			TimeSpan sa;
-			sa = pressEndTime - pressStartTime;
+			TimeSpan pressTime = pressEndTime - pressStartTime;
 			// A press of a full second or more never counts as a swipe.
-			if(sa.TotalMilliseconds >= 1000) {
+			if(pressTime.TotalMilliseconds >= 1000) {
 				return Status.None;
 			}
 
-			var sa1 = pressEndPos - pressStartPos;
+			var distance = pressEndPos - pressStartPos;
 			// A rightward drag of at least swipeRange gives Left, and a leftward one gives Right.
-			return (sa1 >= Core.Singleton<DataManager>.Instance.etcData.input.swipeRange) ? Status.Left : (sa1 <= -Core.Singleton<DataManager>.Instance.etcData.input.swipeRange) ? Status.Right : Status.Neutral;
+			return (distance >= Core.Singleton<DataManager>.Instance.etcData.input.swipeRange) ? Status.Left : (distance <= -Core.Singleton<DataManager>.Instance.etcData.input.swipeRange) ? Status.Right : Status.Neutral;
 		}
 
 		void OnPress(bool isPressed) {

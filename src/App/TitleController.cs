@@ -371,29 +371,29 @@ namespace App
         private int GetWebViewMargin(int type)
         {
             // Margin order is left, top, right, bottom; any other value gives 0.
-            int intTemp = 0;
+            int margin = 0;
 
 
             switch (type)
             {
                 case 0:
-                    intTemp = (int)(webview_x * (Screen.width / webview_basis_x));
+                    margin = (int)(webview_x * (Screen.width / webview_basis_x));
                     break;
                 case 1:
                     // 1是原本的物理分辨率，与渲染分辨率的差除以基准差，得出差距比率，在三者相乘获得增量，与原本的值相加
-                    intTemp = (int)(webview_y * (Screen.height / webview_basis_y)) + (int)((Screen.height - webview_basis_y) / add_margin_basis * add_margin);
+                    margin = (int)(webview_y * (Screen.height / webview_basis_y)) + (int)((Screen.height - webview_basis_y) / add_margin_basis * add_margin);
                     break;
                 case 2:
-                    intTemp = (int)(webview_x * (Screen.width / webview_basis_x));
+                    margin = (int)(webview_x * (Screen.width / webview_basis_x));
                     break;
                 case 3:
-                    intTemp = (int)(webview_y2 * (Screen.height / webview_basis_y)) + (int)((Screen.height - webview_basis_y) / add_margin_basis * add_margin);
+                    margin = (int)(webview_y2 * (Screen.height / webview_basis_y)) + (int)((Screen.height - webview_basis_y) / add_margin_basis * add_margin);
                     break;
                 default:
                     break;
             }
 
-            return intTemp;
+            return margin;
 
         }
 
