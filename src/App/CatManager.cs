@@ -252,8 +252,8 @@ public partial class CatManager : ManagerBase<CatManager> {
 
             if (0 < diffTimeAfterUse) {
                 // With interval 30 and 95 seconds past the summon's end, 3 more cats are added.
-                var unusedNum2 = (int) (diffTimeAfterUse / info.interval);
-                num += unusedNum2;
+                var afterUseNum = (int) (diffTimeAfterUse / info.interval);
+                num += afterUseNum;
             }
 
         }

@@ -66,9 +66,9 @@ namespace App {
 				a.Id != Archive.Enemy.AreaId);
 			Archive.Hint.AreaId = areaList[Core.Tools.Random.Int(areaList.Count)].Id;
 
-			int rand2 = Core.Tools.Random.Int(100);
-			int probability2 = hintData.badHint.Find(a => a.Level == Archive.Player.level).probability;
-			Archive.Hint.Bad = rand2 < probability2;
+			int badRand = Core.Tools.Random.Int(100);
+			int badProbability = hintData.badHint.Find(a => a.Level == Archive.Player.level).probability;
+			Archive.Hint.Bad = badRand < badProbability;
 			Debug.Log(string.Format("噂婆出現 エリア: {0}, 怒ってる? {1}", Archive.Hint.AreaId, Archive.Hint.Bad));
 		}
 

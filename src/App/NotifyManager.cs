@@ -77,8 +77,8 @@ namespace App {
 				targetList.ForEach (a => {
 					target = target ?? a;
 					System.DateTime time = new System.DateTime(a.year, a.month, a.day, a.hour, a.minute, a.second);
-					System.DateTime time2 = new System.DateTime(target.year, target.month, target.day, target.hour, target.minute, target.second);
-					target = (time < time2) ? target : a;
+					System.DateTime targetTime = new System.DateTime(target.year, target.month, target.day, target.hour, target.minute, target.second);
+					target = (time < targetTime) ? target : a;
 				});
 			}
 
